@@ -49,7 +49,7 @@ namespace SmartPrep
         public static string BtnBackColor = "#5A5A5A";
         public static string BtnTextColor = "#000";
         public static string BtnBorderColor = "#181818";
-        public static string BtnDisableBackColor = "#eeeee";
+        public static string BtnDisableBackColor = "#eeeeee";
         public static FontFamily fontFamily = new FontFamily("Calibri");
         /// <summary>
         /// Each AppPath entry concatenates a folder name directly, so GetAppDataPath must end with

@@ -43,6 +43,7 @@ namespace SmartPrep.Controls
             // Repeats the key-0 guard in case OK is clicked while no real type is chosen.
             if (Convert.ToInt32(cbPrinterType.SelectedValue) != 0)
             {
+                Configuration.PRINTERTYPE = cbPrinterType.SelectedValue.ToString();
                 this.Hide();
             }
         }

@@ -155,7 +155,7 @@ namespace SmartPrep.Library
             }
         }
 
-        private string FindPort()
+        internal string FindPort()
         {
             string portName = string.Empty;
             try
@@ -277,6 +277,10 @@ namespace SmartPrep.Library
 
                if (this.serialPort.IsOpen)
                {
+                   if (Configuration.IsMono)
+                   {
+                       new Thread(ReadLoop) { IsBackground = true }.Start(this.serialPort);
+                   }
                    return true;
                }
             }
@@ -286,6 +290,32 @@ namespace SmartPrep.Library
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// Mono's SerialPort never raises DataReceived, so this loop hands what arrives to its
+        /// handler while the port stays open.
+        /// </summary>
+        private void ReadLoop(object port)
+        {
+            try
+            {
+                while (this.SerialPort == port)
+                {
+                    if (this.SerialPort.BytesToRead > 0)
+                    {
+                        serialPort_DataReceived(port, null);
+                    }
+                    else
+                    {
+                        Thread.Sleep(20);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Debug.WriteLine(string.Format("Read loop ended. Message: {0}", ex.Message));
+            }
         }
 
         void serialPort_ErrorReceived(object sender, SerialErrorReceivedEventArgs e)
@@ -363,10 +393,8 @@ namespace SmartPrep.Library
             // below decides which reply is sent first.
             string list_PRINT = "RET:SERIALNUMBER\\|(.*);RET:NAME\\|(.*);RET:MANUFACTURER\\|(.*);RET:TYPE\\|(.*);RET:FWCV\\|(.*);RET:FWPV\\|(.*);END:PRINTINFO;";
             string CART_IN_U = "STS:INFO\\|CARTRIGE_UP\\|1;";
-            // Unlike CART_IN_U, the pipes here are not escaped, so in the regex they act as
-            // alternation, and this pattern matches any text that contains "STS:INFO",
-            // "CARTRIGE_DOWN" or "1;".
-            string CART_IN_D = "STS:INFO|CARTRIGE_DOWN|1;";
+            // As in CART_IN_U, the pipes are escaped so that they match literally.
+            string CART_IN_D = "STS:INFO\\|CARTRIGE_DOWN\\|1;";
 
             string cart_none = "RET:CRT_1_EMPTY;";
 
