@@ -50,6 +50,9 @@ namespace SmartPrep.Tests
             Spawn("python3", Path.Combine(Root, "stubs/update-server/server.py") + " " + Feed + " --port " + port);
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
             Environment.SetEnvironmentVariable("WMI_DEVICE_LIST", Devices);
+            // xunit's test domain names its base folder without the final separator that a
+            // program's own domain has, and the resources path is joined on that.
+            Configuration._Path_Resources = Configuration._Path + Path.DirectorySeparatorChar + @"Resources\";
             AppDomain.CurrentDomain.ProcessExit += (sender, e) => processes.ForEach(Stop);
             Thread.Sleep(500);
             Thread ui = new Thread(() => typeof(Main).Assembly.EntryPoint.Invoke(null, null));

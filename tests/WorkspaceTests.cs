@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using SmartPrep.Components;
+using SmartPrep.Controls;
+using SmartPrep.Library;
+using Xunit;
+
+namespace SmartPrep.Tests
+{
+    public class WorkspaceTests
+    {
+        ThreeDControl workspace;
+
+        public WorkspaceTests()
+        {
+            App.ClearWorkspace();
+            workspace = ThreeDControl.threeDControl;
+        }
+
+        static void AssertNear(double expected, double actual)
+        {
+            Assert.InRange(actual, expected - 0.01, expected + 0.01);
+        }
+
+        static Form OpenForm<T>()
+        {
+            return App.Run(() => Application.OpenForms.OfType<T>().Cast<Form>().FirstOrDefault(f => f.Visible));
+        }
+
+        /// <summary>
+        /// Where the view shows a point of the bed, on the screen.
+        /// </summary>
+        Point OnScreen(float x, float y)
+        {
+            return App.Run(() =>
+            {
+                float zoom = Math.Min((workspace.view.Width - 20) / (ps.PrintAreaWidth + 20), (workspace.view.Height - 20) / ps.PrintAreaDepth);
+                return workspace.view.PointToScreen(new Point((int)(10 + (x + 15) * zoom), (int)(workspace.view.Height - 10 - y * zoom)));
+            });
+        }
+
+        void Click(PrintModel model, string key = null)
+        {
+            Point at = OnScreen((model.xMin + model.xMax) / 2, (model.yMin + model.yMax) / 2);
+            App.Xdotool(string.Format("mousemove {0} {1}", at.X, at.Y));
+            App.Xdotool(key == null ? "click 1" : string.Format("keydown {0} click 1 keyup {0}", key));
+        }
+
+        [Fact]
+        public void AsciiAndBinaryStlAreCentredLandedListedSelectedAndMeasured()
+        {
+            App.Open(Stl.Ascii("ascii.stl", Stl.Box(20, 30, 10)));
+            App.Open(Stl.Binary("binary.stl", Stl.Box(40, 10, 5)));
+            List<PrintModel> models = App.Models();
+            Assert.Equal(new[] { "ascii.stl", "binary.stl" }, models.Select(m => m.name));
+            foreach (PrintModel model in models)
+            {
+                AssertNear(100, (model.xMin + model.xMax) / 2);
+                AssertNear(100, (model.yMin + model.yMax) / 2);
+                AssertNear(0, model.zMin);
+                Assert.True(model.Selected);
+                Assert.Contains(model, workspace.view.models);
+            }
+            AssertNear(40, models[1].bbox.Size.x);
+            Assert.Equal(new[] { "40mm", "10mm", "5mm" }, App.Run(() => new[] { workspace.lbWidth.Text, workspace.lbDepth.Text, workspace.lbHeight.Text }));
+        }
+
+        [Fact]
+        public void AutoArrangePlacesSeveralModelsApartOnTheBed()
+        {
+            App.Run(() => Main.main.autoArrangeToolStripMenuItem.PerformClick());
+            for (int n = 0; n < 4; n++)
+                App.Open(Stl.Binary("arranged" + n + ".stl", Stl.Box(60, 40 + n * 10, 10)));
+            List<PrintModel> models = App.Models();
+            Assert.Equal(4, models.Count);
+            Assert.All(models, m => Assert.False(m.outside || m.bboxIntersected));
+            AssertNear(10, models[0].xMin);
+            AssertNear(models[0].xMax + 10, models[1].xMin);
+            AssertNear(Math.Max(models[0].yMax, models[1].yMax) + 10, models[3].yMin);
+        }
+
+        [Fact]
+        public void ModelLargerThanTheBedIsScaledDownWithAWarning()
+        {
+            App.Open(Stl.Ascii("large.stl", Stl.Box(250, 100, 50)));
+            PrintModel model = App.Models().Single();
+            AssertNear((200 - 0.5) / 250, model.Scale.x);
+            Assert.Equal(model.Scale.x, model.Scale.z);
+            Assert.False(model.outside);
+            Form warning = OpenForm<MesssageBoxEx>();
+            Assert.Contains("scaled down to 80%", App.Find<Label>(warning, "lbText").Text);
+            App.Run(() => App.Find<Button>(warning, "btnClose").PerformClick());
+            Assert.Null(OpenForm<MesssageBoxEx>());
+        }
+
+        [Fact]
+        public void StlWithoutTrianglesIsNotAdded()
+        {
+            App.Open(Stl.Ascii("empty.stl", new List<float[]>()));
+            Assert.Empty(App.Models());
+        }
+
+        [Fact]
+        public void SceneModelsStandAtTheirSavedPlace()
+        {
+            string scene = Path.Combine(App.Folder, "scene.bin");
+            using (BinaryWriter writer = new BinaryWriter(File.Create(scene)))
+            {
+                writer.Write(2);
+                foreach (decimal x in new[] { 50m, 140m })
+                {
+                    writer.Write("part" + x);
+                    foreach (decimal value in new[] { x, 60m, 5m, 0m, 0m, 90m, 2m, 1m, 1m })
+                        writer.Write(value);
+                    writer.Write(new byte[80]);
+                    Stl.Body(writer, Stl.Box(10, 20, 10));
+                }
+            }
+            App.Run(() => workspace.stl.openScene(scene));
+            List<PrintModel> models = App.Models();
+            Assert.Equal(new[] { "part50", "part140" }, models.Select(m => m.name));
+            App.Run(() => models[1].UpdateBoundingBox());
+            AssertNear(140, models[1].Position.x);
+            AssertNear(90, models[1].Rotation.z);
+            AssertNear(2, models[1].Scale.x);
+            AssertNear(20, models[1].bbox.Size.y);
+            AssertNear(20, models[1].bbox.Size.x);
+            AssertNear(0, models[1].zMin);
+        }
+
+        [Fact]
+        public void RulerStandsBesideTheBedOutsideTheList()
+        {
+            PrintModel ruler = App.Run(() => workspace.view.models.OfType<PrintModel>().Single());
+            Assert.True(ruler.xMax < 0);
+            AssertNear(0, ruler.yMin);
+            AssertNear(ps.PrintAreaDepth, ruler.yMax);
+            Assert.Empty(App.Models());
+        }
+
+        [Fact]
+        public void ClickSelectsShiftAddsControlToggles()
+        {
+            App.Run(() => Main.main.autoArrangeToolStripMenuItem.PerformClick());
+            App.Open(Stl.Binary("a.stl", Stl.Box(30, 30, 10)));
+            App.Open(Stl.Binary("b.stl", Stl.Box(30, 30, 10)));
+            List<PrintModel> models = App.Models();
+            Func<string> selection = () => App.Run(() => string.Join(",", workspace.ModelList.SelectedItems.Cast<ListViewItem>().Select(i => i.Text)));
+            Click(models[0]);
+            Assert.Equal("a.stl", selection());
+            Assert.True(models[0].Selected && !models[1].Selected);
+            Click(models[1], "shift");
+            Assert.Equal("a.stl,b.stl", selection());
+            Click(models[0], "ctrl");
+            Assert.Equal("b.stl", selection());
+            Assert.False(models[0].Selected);
+        }
+
+        [Fact]
+        public void DraggingMovesTheSelectionAndFlagsWhatLeavesTheBedOrOverlaps()
+        {
+            App.Run(() => Main.main.autoArrangeToolStripMenuItem.PerformClick());
+            App.Open(Stl.Binary("left.stl", Stl.Box(30, 30, 10)));
+            App.Open(Stl.Binary("right.stl", Stl.Box(30, 30, 10)));
+            List<PrintModel> models = App.Models();
+            Click(models[1]);
+            float x = models[1].Position.x;
+            Point from = OnScreen(models[1].Position.x, models[1].Position.y), to = OnScreen(models[1].Position.x - 20, models[1].Position.y);
+            App.Xdotool(string.Format("mousemove {0} {1} mousedown 1 mousemove {2} {1} mouseup 1", from.X, from.Y, to.X));
+            Assert.InRange(models[1].Position.x, x - 21, x - 19);
+            Assert.True(models[0].bboxIntersected && models[1].bboxIntersected);
+            Assert.Equal((decimal)Math.Round(models[1].Position.x, 2), Math.Round(App.Run(() => workspace.PositionNumericX.Value), 2));
+
+            to = OnScreen(5, models[1].Position.y);
+            App.Xdotool(string.Format("mousedown 1 mousemove {0} {1} mouseup 1", to.X, to.Y));
+            Assert.True(models[1].outside);
+            Assert.StartsWith("GREY = Model will not print", App.Run(() => Main.main.lbUserMessage.Text));
+            Assert.True(App.Run(() => Main.main.toolStripPrint.Enabled));
+
+            Click(models[0]);
+            from = OnScreen(models[0].Position.x, models[0].Position.y);
+            to = OnScreen(225, models[0].Position.y);
+            App.Xdotool(string.Format("mousedown 1 mousemove {0} {1} mouseup 1", to.X, to.Y));
+            Assert.True(models[0].outside && models[1].outside);
+            Assert.False(App.Run(() => Main.main.toolStripPrint.Enabled));
+        }
+
+        [Fact]
+        public void ModelControlMovesRotatesAndScalesUniformly()
+        {
+            App.Open(Stl.Binary("control.stl", Stl.Box(20, 30, 10)));
+            PrintModel model = App.Models().Single();
+            ModelControl control = workspace.modelControl;
+            Action<string, string, decimal> set = (function, field, value) => App.Run(() =>
+            {
+                App.Find<ComboBox>(control, "cbModelFunctions").SelectedItem = function;
+                App.Find<NumericUpDown>(control, field).Value = value;
+            });
+            set("Position", "numericX", 70);
+            AssertNear(70, model.Position.x);
+            set("Rotate", "numericZ", 90);
+            AssertNear(30, model.bbox.Size.x);
+            AssertNear(20, model.bbox.Size.y);
+            set("Scale", "numericX", 2);
+            Assert.Equal(new[] { 2f, 2f, 2f }, new[] { model.Scale.x, model.Scale.y, model.Scale.z });
+            AssertNear(20, model.bbox.Size.z);
+            AssertNear(0, model.zMin);
+        }
+
+        [Fact]
+        public void BrimKeepsItsMarginInTheFitCheckAndTheMessage()
+        {
+            App.Open(Stl.Binary("edge.stl", Stl.Box(20, 20, 10)));
+            PrintModel model = App.Models().Single();
+            App.Run(() => { model.Center(13, 100); workspace.stl.updateSTLState(model); });
+            Assert.False(model.outside);
+            App.Run(() => Main.main.advanceSetting.cbModelBase.SelectedItem = Cura.ModelBase.Brim);
+            Assert.True(model.outside);
+            Assert.Equal("GREY = Model will not print. It's outside the print area (Brim selected).", App.Run(() => Main.main.lbUserMessage.Text));
+
+            App.Open(Stl.Binary("wide.stl", Stl.Box(250, 100, 50)));
+            PrintModel wide = App.Models()[1];
+            AssertNear(0.75, wide.Scale.x);
+            Assert.False(wide.outside);
+            Form warning = OpenForm<MesssageBoxEx>();
+            Assert.Contains("including its brim", App.Find<Label>(warning, "lbText").Text);
+            App.Run(() => warning.Close());
+        }
+
+        [Fact]
+        public void PauseSliderReachesTheTallestModel()
+        {
+            App.Open(Stl.Binary("short.stl", Stl.Box(10, 10, 12)));
+            App.Open(Stl.Binary("tall.stl", Stl.Box(10, 10, 23.47f)));
+            Assert.Equal(2340, App.Run(() => workspace.pausePanel.trackBar.Maximum));
+        }
+
+        [Fact]
+        public void LoadingCancelStopsALoad()
+        {
+            List<float[]> triangles = new List<float[]>();
+            for (int n = 0; n < 40000; n++)
+                triangles.AddRange(Stl.Box(10, 10, 10));
+            string file = Stl.Binary("big.stl", triangles);
+            Main.main.BeginInvoke((Action)(() => App.Open(file)));
+            Form loading = null;
+            App.WaitFor(() => (loading = Application.OpenForms.OfType<Loading>().FirstOrDefault(f => f.Visible)) != null, "the loading dialog");
+            App.Run(() => App.Find<Button>(loading, "btnCancel").PerformClick());
+            App.WaitFor(() => Main.main.toolStripMain.Enabled, "the load's end");
+            Assert.Empty(App.Models());
+        }
+
+        [Fact]
+        public void MessageBoxDragsByItsTitleBarAndCloses()
+        {
+            App.Open(Stl.Ascii("huge.stl", Stl.Box(300, 10, 10)));
+            Form warning = OpenForm<MesssageBoxEx>();
+            Point start = App.Run(() => warning.Location);
+            Point grab = App.Run(() => App.Find<Panel>(warning, "TitleBar").PointToScreen(new Point(100, 10)));
+            App.Xdotool(string.Format("mousemove {0} {1} mousedown 1 mousemove {2} {3} mouseup 1", grab.X, grab.Y, grab.X + 60, grab.Y + 40));
+            Assert.Equal(new Point(start.X + 60, start.Y + 40), App.Run(() => warning.Location));
+            Point close = App.Run(() => App.Find<Button>(warning, "btnClose").PointToScreen(new Point(10, 10)));
+            App.Xdotool(string.Format("mousemove {0} {1} click 1", close.X, close.Y));
+            Assert.Null(OpenForm<MesssageBoxEx>());
+        }
+    }
+}
