@@ -85,6 +85,7 @@ namespace SmartPrep
                 label.ForeColor = ColorTranslator.FromHtml(Configuration.TextColor);
                 label.Height = 22;
             }
+            lbPrinterInfo.Name = "lbPrinterInfo";
             lbPrinterInfo.Text = "No printer connected";
 
             Controls.Add(ThreeDPanel);

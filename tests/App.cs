@@ -45,6 +45,9 @@ namespace SmartPrep.Tests
 
         static void Start()
         {
+            // Each spawned process's output is read by blocked pool threads; the program's timers
+            // need pool threads of their own.
+            ThreadPool.SetMinThreads(32, 32);
             WriteFeed("0.1", "0");
             int port = FreePort();
             Spawn("python3", Path.Combine(Root, "stubs/update-server/server.py") + " " + Feed + " --port " + port);
@@ -166,7 +169,7 @@ namespace SmartPrep.Tests
         public static void Xdotool(string arguments)
         {
             Process process = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false });
-            process.WaitForExit();
+            process.WaitForExit(30000);
             Thread.Sleep(300);
         }
 

@@ -1,5 +1,7 @@
+using System;
+using System.Diagnostics;
 using System.Drawing;
-using System.Threading;
+using System.IO;
 using SmartPrep.Controls;
 using Xunit;
 
@@ -18,6 +20,16 @@ namespace SmartPrep.Tests
             Assert.Equal(200f, ps.PrintAreaWidth);
             Assert.Equal(200f, ps.PrintAreaDepth);
             Assert.True(App.Run(() => main.Visible));
+        }
+    
+        [Fact]
+        public void CancelOnThePrinterTypeDialogEndsTheProgram()
+        {
+            App.Run(() => { });
+            Process program = App.Spawn("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SmartPrep.exe"));
+            App.Xdotool("search --sync --onlyvisible --name ^Cancel$ mousemove --window %1 10 10 click 1");
+            Assert.True(program.WaitForExit(20000));
+            Assert.Equal(0, program.ExitCode);
         }
     }
 }

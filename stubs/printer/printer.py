@@ -28,6 +28,7 @@ class Printer:
     def reply(self, command):
         name, _, value = command.partition("|")
         o = self.options
+        log(name)
         if name == "GET:PRINTINFO":
             return ("RET:SERIALNUMBER|%s;RET:NAME|%s;RET:MANUFACTURER|Stand-in;RET:TYPE|200;"
                     "RET:FWCV|%s;RET:FWPV|1.0;END:PRINTINFO;" % (o.serial, o.name, o.firmware_version))
