@@ -474,6 +474,7 @@ namespace SmartPrep.Library
                                 this.fs.Dispose();
 
                                 Write(string.Format("FIL:ENDWRITE|{0};", printFileName + Configuration.GCODEFileExtension));
+                                timer.Start();
                             }
                             else
                             {
