@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using SmartPrep.Components;
+using Xunit;
+
+namespace SmartPrep.Tests
+{
+    public class NoticeAndLibraryTests
+    {
+        [Fact]
+        public void UpdateBarShowsANewerVersionAndTheFilamentNotice()
+        {
+            UpdateNotificationBar bar = App.Run(() => Main.main.Controls.OfType<UpdateNotificationBar>().Single());
+            // At its start the program read a feed with an older version and no notice.
+            App.WaitFor(() => bar.updates != null, "the feed read at start");
+            Assert.False(App.Run(() => bar.Visible));
+
+            App.WriteFeed("99.1.0", "1");
+            App.Run(() => bar.CheckForUpdate());
+            LinkLabel software = App.Find<LinkLabel>(bar, "linkLabelSoftwareNotification"), filaments = App.Find<LinkLabel>(bar, "linkLabelFirmwareNotification");
+            App.WaitFor(() => bar.Visible && software.Visible && filaments.Visible, "the update bar");
+            App.Run(() =>
+            {
+                Assert.Equal("A new SmartPrep software version 99.1.0 is available", software.Text);
+                Assert.Equal("http://downloads.example/SmartPrep.zip", software.Links.Cast<LinkLabel.Link>().Single().LinkData);
+                Assert.Equal("NEW FILAMENTS AVAILABLE! - Click Here", filaments.Text);
+                Assert.Equal("http://shop.example/filaments", filaments.Links.Cast<LinkLabel.Link>().Single().LinkData);
+            });
+        }
+
+        static ModelLibrary Library()
+        {
+            return App.Run(() => ThreeDControl.threeDControl.tabControl.TabPages[1].Controls.OfType<ModelLibrary>().Single());
+        }
+
+        [Fact]
+        public void ModelLibraryPageSitsBesideTheViewAndThePrintButtonFollowsEachPage()
+        {
+            App.ClearWorkspace();
+            ThreeDControl workspace = ThreeDControl.threeDControl;
+            Func<bool> printable = () => App.Run(() => Main.main.toolStripPrint.Enabled);
+            App.Run(() => workspace.tabControl.SelectedTab = (TabPage)Library().Parent);
+            Assert.False(printable());
+            App.Run(() => workspace.tabControl.SelectedTab = workspace.tabGL);
+            Assert.True(printable());
+            App.Open(Stl.Binary("page.stl", Stl.Box(10, 10, 10)));
+            App.Run(() => workspace.tabControl.SelectedIndex = 1);
+            Assert.True(printable());
+        }
+
+        [Fact]
+        public void StlLinkInTheLibraryIsDownloadedAndOpened()
+        {
+            App.ClearWorkspace();
+            string source = Stl.Binary("library-part.stl", Stl.Box(15, 15, 15));
+            string download = Configuration.AppPath_ModelLibrary + "library-part.stl";
+            File.Delete(download);
+            MethodInfo navigating = typeof(ModelLibrary).GetMethod("webBrowser1_Navigating", BindingFlags.NonPublic | BindingFlags.Instance);
+            WebBrowserNavigatingEventArgs link = new WebBrowserNavigatingEventArgs(new Uri(source), "");
+            App.Run(() => navigating.Invoke(Library(), new object[] { null, link }));
+            Assert.True(link.Cancel);
+            App.WaitFor(() => App.Models().Count == 1, "the downloaded model");
+            Assert.Equal("library-part.stl", App.Models()[0].name);
+            Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(download));
+        }
+    }
+}
