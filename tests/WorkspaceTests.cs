@@ -62,6 +62,7 @@ namespace SmartPrep.Tests
                 AssertNear(100, (model.xMin + model.xMax) / 2);
                 AssertNear(100, (model.yMin + model.yMax) / 2);
                 AssertNear(0, model.zMin);
+                AssertNear(0, model.Position.z);
                 Assert.True(model.Selected);
                 Assert.Contains(model, workspace.view.models);
             }
@@ -129,7 +130,7 @@ namespace SmartPrep.Tests
             AssertNear(2, models[1].Scale.x);
             AssertNear(20, models[1].bbox.Size.y);
             AssertNear(20, models[1].bbox.Size.x);
-            AssertNear(0, models[1].zMin);
+            AssertNear(5, models[1].zMin);
         }
 
         [Fact]
