@@ -173,6 +173,24 @@ namespace SmartPrep.Tests
             Thread.Sleep(300);
         }
 
+        public static ToolStripItem Command(string menu, string name)
+        {
+            return Run(() => ((ToolStripMenuItem)main.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == menu))
+                .DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == name));
+        }
+
+        /// <summary>
+        /// Runs a command that asks for a file, and types the file's name into its dialog.
+        /// </summary>
+        public static void OpenWith(ToolStripItem command, string file)
+        {
+            main.BeginInvoke((Action)command.PerformClick);
+            WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.Text == "Open"), "the file dialog");
+            Xdotool("type --delay 10 " + file);
+            Xdotool("key Return");
+            WaitFor(() => !Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.Text == "Open"), "the file dialog's end");
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
@@ -201,8 +219,7 @@ namespace SmartPrep.Tests
         }
 
         /// <summary>
-        /// Opens a file as the program's Open command does, closing the warning a too large model
-        /// brings.
+        /// Opens a file as the program's Open command does once its dialog has named the file.
         /// </summary>
         public static void Open(string file)
         {

@@ -21,15 +21,9 @@ namespace SmartPrep.Tests
 
         static void Print(string file)
         {
-            App.Open(file);
+            App.OpenWith(App.Run(() => Main.main.toolStripMain.Items[0]), file);
             Assert.Equal("G-code to print: " + Path.GetFileName(file), Printer.Message);
             App.Run(() => Main.main.toolStripPrint.PerformClick());
-        }
-
-        static void Command(string name)
-        {
-            App.Run(() => ((ToolStripMenuItem)Main.main.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Printer"))
-                .DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == name).PerformClick());
         }
 
         [Fact]
@@ -62,7 +56,7 @@ namespace SmartPrep.Tests
                     Print(file);
                     App.WaitFor(() => Main.main.lbUserMessage.Text == error[1], error[1]);
                     // A print that failed stays armed until it is stopped.
-                    Command("Stop print");
+                    App.Command("Printer", "Stop print").PerformClick();
                 }
         }
 
@@ -73,7 +67,7 @@ namespace SmartPrep.Tests
             {
                 Print(GCode("long.gcode", 300));
                 App.WaitFor(() => Main.main.lbUserMessage.Text == "The print is paused.", "the pause", 40);
-                Command("Stop print");
+                App.Command("Printer", "Stop print").PerformClick();
                 Assert.Equal("Print stopped.", Printer.Message);
                 App.WaitFor(() => printer.Count("SET:STOPPRINT") == 1, "the stop");
                 Assert.False(SerialPortHandler.Instance.isTransferAndPrint);
@@ -88,7 +82,7 @@ namespace SmartPrep.Tests
             File.WriteAllBytes(file, firmware);
             using (Printer printer = new Printer())
             {
-                SerialPortHandler.Instance.UpdateCBFirmware(file);
+                App.OpenWith(App.Command("Printer", "Update firmware"), file);
                 App.WaitFor(() => Main.main.lbUserMessage.Text.StartsWith("Updating the firmware: "), "the copy");
                 App.WaitFor(() => Main.main.lbUserMessage.Text == "The firmware update is completed; the printer restarts.", "the update's end", 40);
                 Assert.Equal(firmware, File.ReadAllBytes(Path.Combine(printer.Sd, "firmware.bin")));

@@ -23,8 +23,7 @@ namespace SmartPrep.Tests
         {
             return App.Run(() =>
             {
-                ToolStripMenuItem printer = (ToolStripMenuItem)Main.main.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Printer");
-                printer.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Filament").PerformClick();
+                App.Command("Printer", "Filament").PerformClick();
                 return Main.main.filamentWindow.Controls.OfType<Label>().Single().Text;
             });
         }

@@ -53,7 +53,7 @@ namespace SmartPrep.Tests
         [Fact]
         public void AsciiAndBinaryStlAreCentredLandedListedSelectedAndMeasured()
         {
-            App.Open(Stl.Ascii("ascii.stl", Stl.Box(20, 30, 10)));
+            App.OpenWith(App.Run(() => Main.main.toolStripMain.Items[0]), Stl.Ascii("ascii.stl", Stl.Box(20, 30, 10)));
             App.Open(Stl.Binary("binary.stl", Stl.Box(40, 10, 5)));
             List<PrintModel> models = App.Models();
             Assert.Equal(new[] { "ascii.stl", "binary.stl" }, models.Select(m => m.name));
@@ -121,7 +121,7 @@ namespace SmartPrep.Tests
                     Stl.Body(writer, Stl.Box(10, 20, 10));
                 }
             }
-            App.Run(() => workspace.stl.openScene(scene));
+            App.OpenWith(App.Command("File", "Open scene"), scene);
             List<PrintModel> models = App.Models();
             Assert.Equal(new[] { "part50", "part140" }, models.Select(m => m.name));
             App.Run(() => models[1].UpdateBoundingBox());
