@@ -153,7 +153,7 @@ namespace SmartPrep
             if (file != null)
             {
                 threeDControl.stl.openScene(file);
-                threeDControl.UpdateChanges();
+                threeDControl.UpdateModelStates();
             }
         }
 

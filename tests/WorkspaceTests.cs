@@ -124,7 +124,6 @@ namespace SmartPrep.Tests
             App.OpenWith(App.Command("File", "Open scene"), scene);
             List<PrintModel> models = App.Models();
             Assert.Equal(new[] { "part50", "part140" }, models.Select(m => m.name));
-            App.Run(() => models[1].UpdateBoundingBox());
             AssertNear(140, models[1].Position.x);
             AssertNear(90, models[1].Rotation.z);
             AssertNear(2, models[1].Scale.x);

@@ -103,7 +103,6 @@ namespace SmartPrep.Library
                 PrintModel model = node as PrintModel;
                 if (model == null)
                     continue;
-                model.UpdateBoundingBox();
                 Color color = model.outside ? Color.Gray : model.bboxIntersected ? Color.IndianRed : Color.SeaGreen;
                 if (model.Selected)
                     color = ControlPaint.Light(color);
