@@ -17,7 +17,7 @@ namespace SmartPrep.Tests
     /// <summary>
     /// The program as a user starts it, through its own entry point on a thread of its own, with
     /// the update server's stand-in behind http_proxy and the device list the printer's stand-in
-    /// plugs into. The printer-type dialog is answered with 200.
+    /// plugs into. The printer-type dialog is answered with 280, which is not the default type.
     /// </summary>
     static class App
     {
@@ -69,7 +69,7 @@ namespace SmartPrep.Tests
                 Button ok = (Button)dialog.Controls["btnPrinterTypeOK"];
                 OkEnabledOnPrompt = ok.Enabled;
                 OkColorOnPrompt = ok.BackColor;
-                ((ComboBox)dialog.Controls["cbPrinterType"]).SelectedValue = 200;
+                ((ComboBox)dialog.Controls["cbPrinterType"]).SelectedValue = 280;
                 ok.PerformClick();
             }));
             Assert(() => SmartPrep.Main.main != null && SmartPrep.Main.main.IsHandleCreated && SmartPrep.Main.main.Visible, "the main window");

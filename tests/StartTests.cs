@@ -16,9 +16,9 @@ namespace SmartPrep.Tests
             Assert.False(App.OkEnabledOnPrompt);
             Assert.Equal(ColorTranslator.FromHtml("#eeeeee"), App.OkColorOnPrompt);
             Assert.Equal(255, App.OkColorOnPrompt.A);
-            Assert.Equal("200", Configuration.PRINTERTYPE);
-            Assert.Equal(200f, ps.PrintAreaWidth);
-            Assert.Equal(200f, ps.PrintAreaDepth);
+            Assert.Equal("280", Configuration.PRINTERTYPE);
+            Assert.Equal(280f, ps.PrintAreaWidth);
+            Assert.Equal(280f, ps.PrintAreaDepth);
             Assert.True(App.Run(() => main.Visible));
         }
     

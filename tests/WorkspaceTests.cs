@@ -59,8 +59,8 @@ namespace SmartPrep.Tests
             Assert.Equal(new[] { "ascii.stl", "binary.stl" }, models.Select(m => m.name));
             foreach (PrintModel model in models)
             {
-                AssertNear(100, (model.xMin + model.xMax) / 2);
-                AssertNear(100, (model.yMin + model.yMax) / 2);
+                AssertNear(ps.PrintAreaWidth / 2, (model.xMin + model.xMax) / 2);
+                AssertNear(ps.PrintAreaDepth / 2, (model.yMin + model.yMax) / 2);
                 AssertNear(0, model.zMin);
                 AssertNear(0, model.Position.z);
                 Assert.True(model.Selected);
@@ -75,21 +75,22 @@ namespace SmartPrep.Tests
         {
             App.Run(() => Main.main.autoArrangeToolStripMenuItem.PerformClick());
             for (int n = 0; n < 4; n++)
-                App.Open(Stl.Binary("arranged" + n + ".stl", Stl.Box(60, 40 + n * 10, 10)));
+                App.Open(Stl.Binary("arranged" + n + ".stl", Stl.Box(80, 40 + n * 10, 10)));
             List<PrintModel> models = App.Models();
             Assert.Equal(4, models.Count);
             Assert.All(models, m => Assert.False(m.outside || m.bboxIntersected));
             AssertNear(10, models[0].xMin);
-            AssertNear(models[0].xMax + 10, models[1].xMin);
-            AssertNear(Math.Max(models[0].yMax, models[1].yMax) + 10, models[3].yMin);
+            AssertNear(models[1].xMax + 10, models[2].xMin);
+            AssertNear(10, models[3].xMin);
+            AssertNear(models.Take(3).Max(m => m.yMax) + 10, models[3].yMin);
         }
 
         [Fact]
         public void ModelLargerThanTheBedIsScaledDownWithAWarning()
         {
-            App.Open(Stl.Ascii("large.stl", Stl.Box(250, 100, 50)));
+            App.Open(Stl.Ascii("large.stl", Stl.Box(350, 100, 50)));
             PrintModel model = App.Models().Single();
-            AssertNear((200 - 0.5) / 250, model.Scale.x);
+            AssertNear((ps.PrintAreaWidth - 0.5) / 350, model.Scale.x);
             Assert.Equal(model.Scale.x, model.Scale.z);
             Assert.False(model.outside);
             Form warning = OpenForm<MesssageBoxEx>();
@@ -151,12 +152,12 @@ namespace SmartPrep.Tests
             List<PrintModel> models = App.Models();
             Func<string> selection = () => App.Run(() => string.Join(",", workspace.ModelList.SelectedItems.Cast<ListViewItem>().Select(i => i.Text)));
             Click(models[0]);
-            Assert.Equal("a.stl", selection());
+            App.WaitFor(() => selection() == "a.stl", "a alone selected");
             Assert.True(models[0].Selected && !models[1].Selected);
             Click(models[1], "shift");
-            Assert.Equal("a.stl,b.stl", selection());
+            App.WaitFor(() => selection() == "a.stl,b.stl", "b added");
             Click(models[0], "ctrl");
-            Assert.Equal("b.stl", selection());
+            App.WaitFor(() => selection() == "b.stl", "a toggled off");
             Assert.False(models[0].Selected);
         }
 
@@ -168,24 +169,27 @@ namespace SmartPrep.Tests
             App.Open(Stl.Binary("right.stl", Stl.Box(30, 30, 10)));
             List<PrintModel> models = App.Models();
             Click(models[1]);
+            App.WaitFor(() => !models[0].Selected, "right alone selected");
             float x = models[1].Position.x;
             Point from = OnScreen(models[1].Position.x, models[1].Position.y), to = OnScreen(models[1].Position.x - 20, models[1].Position.y);
             App.Xdotool(string.Format("mousemove {0} {1} mousedown 1 mousemove {2} {1} mouseup 1", from.X, from.Y, to.X));
+            App.WaitFor(() => models[1].Position.x < x - 19, "the drag");
             Assert.InRange(models[1].Position.x, x - 21, x - 19);
             Assert.True(models[0].bboxIntersected && models[1].bboxIntersected);
             Assert.Equal((decimal)Math.Round(models[1].Position.x, 2), Math.Round(App.Run(() => workspace.PositionNumericX.Value), 2));
 
             to = OnScreen(5, models[1].Position.y);
             App.Xdotool(string.Format("mousedown 1 mousemove {0} {1} mouseup 1", to.X, to.Y));
-            Assert.True(models[1].outside);
+            App.WaitFor(() => models[1].outside, "the drag off the bed");
             Assert.StartsWith("GREY = Model will not print", App.Run(() => Main.main.lbUserMessage.Text));
             Assert.True(App.Run(() => Main.main.toolStripPrint.Enabled));
 
             Click(models[0]);
-            from = OnScreen(models[0].Position.x, models[0].Position.y);
-            to = OnScreen(225, models[0].Position.y);
+            App.WaitFor(() => !models[1].Selected, "left alone selected");
+            to = OnScreen(ps.PrintAreaWidth + 25, models[0].Position.y);
             App.Xdotool(string.Format("mousedown 1 mousemove {0} {1} mouseup 1", to.X, to.Y));
-            Assert.True(models[0].outside && models[1].outside);
+            App.WaitFor(() => models[0].outside, "the second drag off the bed");
+            Assert.True(models[1].outside);
             Assert.False(App.Run(() => Main.main.toolStripPrint.Enabled));
         }
 
@@ -222,9 +226,9 @@ namespace SmartPrep.Tests
             Assert.True(model.outside);
             Assert.Equal("GREY = Model will not print. It's outside the print area (Brim selected).", App.Run(() => Main.main.lbUserMessage.Text));
 
-            App.Open(Stl.Binary("wide.stl", Stl.Box(250, 100, 50)));
+            App.Open(Stl.Binary("wide.stl", Stl.Box(350, 100, 50)));
             PrintModel wide = App.Models()[1];
-            AssertNear(0.75, wide.Scale.x);
+            AssertNear((ps.PrintAreaWidth - 12.5) / 350, wide.Scale.x);
             Assert.False(wide.outside);
             Form warning = OpenForm<MesssageBoxEx>();
             Assert.Contains("including its brim", App.Find<Label>(warning, "lbText").Text);
@@ -257,15 +261,15 @@ namespace SmartPrep.Tests
         [Fact]
         public void MessageBoxDragsByItsTitleBarAndCloses()
         {
-            App.Open(Stl.Ascii("huge.stl", Stl.Box(300, 10, 10)));
+            App.Open(Stl.Ascii("huge.stl", Stl.Box(400, 10, 10)));
             Form warning = OpenForm<MesssageBoxEx>();
             Point start = App.Run(() => warning.Location);
             Point grab = App.Run(() => App.Find<Panel>(warning, "TitleBar").PointToScreen(new Point(100, 10)));
             App.Xdotool(string.Format("mousemove {0} {1} mousedown 1 mousemove {2} {3} mouseup 1", grab.X, grab.Y, grab.X + 60, grab.Y + 40));
-            Assert.Equal(new Point(start.X + 60, start.Y + 40), App.Run(() => warning.Location));
+            App.WaitFor(() => warning.Location == new Point(start.X + 60, start.Y + 40), "the box's move", 5);
             Point close = App.Run(() => App.Find<Button>(warning, "btnClose").PointToScreen(new Point(10, 10)));
             App.Xdotool(string.Format("mousemove {0} {1} click 1", close.X, close.Y));
-            Assert.Null(OpenForm<MesssageBoxEx>());
+            App.WaitFor(() => !warning.Visible, "the box's close");
         }
     }
 }
