@@ -38,6 +38,10 @@ namespace SmartPrep.Tests
                 App.WaitFor(() => Main.main.lbUserMessage.Text == "The print is completed.", "the print's end", 40);
                 Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(printer.Sd, Configuration.GCODEFileName)));
             }
+            // After a print the printer is still polled, so one plugged in again is shown.
+            using (new Printer())
+            {
+            }
         }
 
         [Fact]
