@@ -40,7 +40,7 @@ namespace SmartPrep
             tabControl.Dock = DockStyle.Fill;
             tabControl.SelectedIndexChanged += (sender, e) => UpdateModelStates();
 
-            Panel side = new Panel() { Dock = DockStyle.Right, Width = 350, BackColor = ColorTranslator.FromHtml(Configuration.SideBarBackColor) };
+            Panel side = new Panel() { Dock = DockStyle.Right, Width = Math.Max(350, modelControl.Width + 10), BackColor = ColorTranslator.FromHtml(Configuration.SideBarBackColor) };
             ModelList.View = View.Details;
             ModelList.FullRowSelect = true;
             ModelList.HideSelection = false;

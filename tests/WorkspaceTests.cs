@@ -194,7 +194,7 @@ namespace SmartPrep.Tests
         }
 
         [Fact]
-        public void ModelControlMovesRotatesAndScalesUniformly()
+        public void ModelControlMovesRotatesAndScalesUniformlyOrOneAxis()
         {
             App.Open(Stl.Binary("control.stl", Stl.Box(20, 30, 10)));
             PrintModel model = App.Models().Single();
@@ -213,6 +213,18 @@ namespace SmartPrep.Tests
             Assert.Equal(new[] { 2f, 2f, 2f }, new[] { model.Scale.x, model.Scale.y, model.Scale.z });
             AssertNear(20, model.bbox.Size.z);
             AssertNear(0, model.zMin);
+
+            // The uniform button lies inside the window, and a click on it scales one axis alone.
+            Assert.True(App.Run(() => Main.main.RectangleToScreen(Main.main.ClientRectangle).Contains(control.RectangleToScreen(control.ClientRectangle))));
+            Point uniform = App.Run(() => App.Find<Button>(control, "btnUniform").PointToScreen(new Point(10, 10)));
+            App.Xdotool(string.Format("mousemove {0} {1} click 1", uniform.X, uniform.Y));
+            App.WaitFor(() => !control.LockAspectRatio, "uniform scaling off");
+            set("Scale", "numericX", 4);
+            Assert.Equal(new[] { 4f, 2f, 2f }, new[] { model.Scale.x, model.Scale.y, model.Scale.z });
+            App.Xdotool(string.Format("mousemove {0} {1} click 1", uniform.X, uniform.Y));
+            App.WaitFor(() => control.LockAspectRatio, "uniform scaling on");
+            set("Scale", "numericX", 2);
+            Assert.Equal(new[] { 2f, 1f, 1f }, new[] { model.Scale.x, model.Scale.y, model.Scale.z });
         }
 
         [Fact]
