@@ -55,12 +55,12 @@ namespace SmartPrep.Tests
                 new[] { "--door-open", "The printer's door is open: close it and print again." },
                 new[] { "--no-sd", "There is no SD card in the printer." },
                 new[] { "--sd-full", "There is not enough space on the printer's SD card." } })
-                using (new Printer(error[0]))
+                using (Printer printer = new Printer(error[0]))
                 {
                     Print(file);
                     App.WaitFor(() => Main.main.lbUserMessage.Text == error[1], error[1]);
-                    // A print that failed stays armed until it is stopped.
-                    App.Command("Printer", "Stop print").PerformClick();
+                    // A failed print ends the transfer, so the firmware update that follows runs.
+                    UpdateFirmware(printer);
                 }
         }
 
@@ -78,20 +78,29 @@ namespace SmartPrep.Tests
             }
         }
 
-        [Fact]
-        public void FirmwareIsCopiedCheckedAndRunOrAborted()
+        /// <summary>
+        /// Updates the printer's firmware through Printer > Update firmware, and checks the copy
+        /// and the restart; returns the firmware's file.
+        /// </summary>
+        static string UpdateFirmware(Printer printer)
         {
             byte[] firmware = Enumerable.Range(0, 5000).Select(n => (byte)(n * 7 % 251)).ToArray();
             string file = Path.Combine(App.Folder, "firmware.bin");
             File.WriteAllBytes(file, firmware);
+            App.OpenWith(App.Command("Printer", "Update firmware"), file);
+            App.WaitFor(() => Main.main.lbUserMessage.Text.StartsWith("Updating the firmware: "), "the copy");
+            App.WaitFor(() => Main.main.lbUserMessage.Text == "The firmware update is completed; the printer restarts.", "the update's end", 40);
+            Assert.Equal(firmware, File.ReadAllBytes(Path.Combine(printer.Sd, "firmware.bin")));
+            App.WaitFor(() => printer.Count("SET:RESTART") == 1, "the restart");
+            return file;
+        }
+
+        [Fact]
+        public void FirmwareIsCopiedCheckedAndRunOrAborted()
+        {
+            string file;
             using (Printer printer = new Printer())
-            {
-                App.OpenWith(App.Command("Printer", "Update firmware"), file);
-                App.WaitFor(() => Main.main.lbUserMessage.Text.StartsWith("Updating the firmware: "), "the copy");
-                App.WaitFor(() => Main.main.lbUserMessage.Text == "The firmware update is completed; the printer restarts.", "the update's end", 40);
-                Assert.Equal(firmware, File.ReadAllBytes(Path.Combine(printer.Sd, "firmware.bin")));
-                App.WaitFor(() => printer.Count("SET:RESTART") == 1, "the restart");
-            }
+                file = UpdateFirmware(printer);
             using (new Printer("--fail-check"))
             {
                 SerialPortHandler.Instance.UpdateCBFirmware(file);

@@ -535,7 +535,7 @@ namespace SmartPrep.Library
                         {
                             this.OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.DoorOpen, null));    
                         }
-                        
+                        this.isTransferAndPrint = false;
                         hasResponse = true;
                     }
                 }
@@ -787,6 +787,7 @@ namespace SmartPrep.Library
                         {
                             this.OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.NoSD, null));
                         }
+                        this.isTransferAndPrint = false;
 
                     }
                 }
@@ -809,14 +810,19 @@ namespace SmartPrep.Library
                                 {
                                     Write(string.Format("FIL:MKD|{0};", this.printFileName + Configuration.GCODEFileExtension));
                                 }
-                                else if (this.OnPrintStatus != null)
+                                else
                                 {
-                                    this.OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.NoSpace, null));
+                                    this.isTransferAndPrint = false;
+                                    if (this.OnPrintStatus != null)
+                                    {
+                                        this.OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.NoSpace, null));
+                                    }
                                 }
                             }
                         }
                         catch
                         {
+                            this.isTransferAndPrint = false;
                             if (this.OnPrintStatus != null)
                             {
                                 this.OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.NoSpace, null));
