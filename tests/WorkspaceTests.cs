@@ -107,6 +107,23 @@ namespace SmartPrep.Tests
         }
 
         [Fact]
+        public void ModelOrSceneThatFailsToLoadLeavesTheWorkspaceUsable()
+        {
+            string model = Path.Combine(App.Folder, "broken.stl"), scene = Path.Combine(App.Folder, "broken.bin");
+            File.WriteAllText(model, "solid broken\n vertex a b c\n");
+            using (BinaryWriter writer = new BinaryWriter(File.Create(scene)))
+            {
+                writer.Write(1);
+                writer.Write("cut short");
+            }
+            Assert.ThrowsAny<Exception>(() => App.Open(model));
+            Assert.ThrowsAny<Exception>(() => App.Run(() => workspace.stl.openScene(scene)));
+            Assert.Null(OpenForm<Loading>());
+            Assert.True(App.Run(() => Main.main.ThreeDPanel.Enabled && Main.main.MainMenuStrip.Enabled && Main.main.toolStripMain.Enabled));
+            Assert.Empty(App.Models());
+        }
+
+        [Fact]
         public void SceneModelsStandAtTheirSavedPlace()
         {
             string scene = Path.Combine(App.Folder, "scene.bin");

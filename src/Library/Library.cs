@@ -130,28 +130,31 @@ namespace SmartPrep.Library
             // Input is blocked while loading so nothing can edit the list mid-load.
             Main.main.ThreeDPanel.Enabled = false; Main.main.MainMenuStrip.Enabled = false; Main.main.toolStripMain.Enabled = false;
             l.Show(Main.main);
-            stl2.Load(file, l.ipp);
-            stl2.UpdateOrigin();
-            stl2.Center(ps.PrintAreaWidth / 2,ps.PrintAreaDepth / 2);
-
-            stl2.Land();
-
-            if (stl2.ActiveModel.triangles.Count > 0)
+            try
             {
-                AddObject(stl2);
-                cont.models.AddLast(stl2);
-                if (Main.main.autoArrangeToolStripMenuItem.Checked)
+                stl2.Load(file, l.ipp);
+                stl2.UpdateOrigin();
+                stl2.Center(ps.PrintAreaWidth / 2,ps.PrintAreaDepth / 2);
+
+                stl2.Land();
+
+                if (stl2.ActiveModel.triangles.Count > 0)
                 {
-                    Main.main.threeDControl.Autoposition();
+                    AddObject(stl2);
+                    cont.models.AddLast(stl2);
+                    if (Main.main.autoArrangeToolStripMenuItem.Checked)
+                    {
+                        Main.main.threeDControl.Autoposition();
+                    }
+                    // Passing true lets an oversized model be scaled down once, on import only.
+                    updateSTLState(stl2, true);
                 }
-                // Passing true lets an oversized model be scaled down once, on import only.
-                updateSTLState(stl2, true);
             }
-           
-
-
-            l.Close();
-            Main.main.ThreeDPanel.Enabled = true; Main.main.MainMenuStrip.Enabled = true; Main.main.toolStripMain.Enabled = true;
+            finally
+            {
+                l.Close();
+                Main.main.ThreeDPanel.Enabled = true; Main.main.MainMenuStrip.Enabled = true; Main.main.toolStripMain.Enabled = true;
+            }
         }
 
         /// <summary>
@@ -182,57 +185,63 @@ namespace SmartPrep.Library
 
             Main.main.ThreeDPanel.Enabled = false; Main.main.MainMenuStrip.Enabled = false; Main.main.toolStripMain.Enabled = false;
 
-            using (var stream = File.OpenRead(file))
-            using (var reader = new BinaryReader(stream))
+            try
             {
-                int modelNum = reader.ReadInt32();
-                for (int n=0;n< modelNum; n++)
+                using (var stream = File.OpenRead(file))
+                using (var reader = new BinaryReader(stream))
                 {
-                    PrintModel stl2 = new PrintModel();
-                    stl2.name = reader.ReadString();
-
-                    decimal px = reader.ReadDecimal();
-                    decimal py = reader.ReadDecimal();
-                    decimal pz = reader.ReadDecimal();
-
-                    decimal rx = reader.ReadDecimal();
-                    decimal ry = reader.ReadDecimal();
-                    decimal rz = reader.ReadDecimal();
-
-                    decimal sx = reader.ReadDecimal();
-                    decimal sy = reader.ReadDecimal();
-                    decimal sz = reader.ReadDecimal();
-
-                    byte[] buffer = new byte[80];
-                    ReadArray(stream, buffer);
-
-                    // The transform is assigned after Load, so the saved values replace anything
-                    // Load set.
-                    stl2.Load(reader);
-                    stl2.Position.x = (float)px;
-                    stl2.Position.y = (float)py;
-                    stl2.Position.z = (float)pz;
-
-                    stl2.Rotation.x = (float)rx;
-                    stl2.Rotation.y = (float)ry;
-                    stl2.Rotation.z = (float)rz;
-
-                    stl2.Scale.x = (float)sx;
-                    stl2.Scale.y = (float)sy;
-                    stl2.Scale.z = (float)sz;
-
-
-                    // Scene models are neither centered nor landed, and no fit check runs here.
-                    if (stl2.ActiveModel.triangles.Count > 0)
+                    int modelNum = reader.ReadInt32();
+                    for (int n=0;n< modelNum; n++)
                     {
-                        AddObject(stl2);
-                        cont.models.AddLast(stl2);
-                    }
+                        PrintModel stl2 = new PrintModel();
+                        stl2.name = reader.ReadString();
 
+                        decimal px = reader.ReadDecimal();
+                        decimal py = reader.ReadDecimal();
+                        decimal pz = reader.ReadDecimal();
+
+                        decimal rx = reader.ReadDecimal();
+                        decimal ry = reader.ReadDecimal();
+                        decimal rz = reader.ReadDecimal();
+
+                        decimal sx = reader.ReadDecimal();
+                        decimal sy = reader.ReadDecimal();
+                        decimal sz = reader.ReadDecimal();
+
+                        byte[] buffer = new byte[80];
+                        ReadArray(stream, buffer);
+
+                        // The transform is assigned after Load, so the saved values replace anything
+                        // Load set.
+                        stl2.Load(reader);
+                        stl2.Position.x = (float)px;
+                        stl2.Position.y = (float)py;
+                        stl2.Position.z = (float)pz;
+
+                        stl2.Rotation.x = (float)rx;
+                        stl2.Rotation.y = (float)ry;
+                        stl2.Rotation.z = (float)rz;
+
+                        stl2.Scale.x = (float)sx;
+                        stl2.Scale.y = (float)sy;
+                        stl2.Scale.z = (float)sz;
+
+
+                        // Scene models are neither centered nor landed, and no fit check runs here.
+                        if (stl2.ActiveModel.triangles.Count > 0)
+                        {
+                            AddObject(stl2);
+                            cont.models.AddLast(stl2);
+                        }
+
+                    }
+                    stream.Close();
                 }
-                stream.Close();
             }
-            Main.main.ThreeDPanel.Enabled = true; Main.main.MainMenuStrip.Enabled = true; Main.main.toolStripMain.Enabled = true;
+            finally
+            {
+                Main.main.ThreeDPanel.Enabled = true; Main.main.MainMenuStrip.Enabled = true; Main.main.toolStripMain.Enabled = true;
+            }
         }
 
         /// <summary>
