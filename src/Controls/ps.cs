@@ -16,6 +16,11 @@ namespace SmartPrep.Controls
             get { return float.Parse(Configuration.PRINTERTYPE); }
         }
 
+        public static float PrintAreaHeight
+        {
+            get { return float.Parse(Configuration.PRINTERTYPE); }
+        }
+
         /// <summary>
         /// True inside the print volume; with a brim the point must also stay margin mm clear of
         /// the bed's edges.
@@ -26,7 +31,7 @@ namespace SmartPrep.Controls
                 margin = 0;
             return x >= margin && x <= PrintAreaWidth - margin &&
                    y >= margin && y <= PrintAreaDepth - margin &&
-                   z >= -0.001f && z <= PrintAreaWidth;
+                   z >= -0.001f && z <= PrintAreaHeight;
         }
     }
 }

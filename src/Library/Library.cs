@@ -365,7 +365,7 @@ namespace SmartPrep.Library
                         else
                         {
                             autoscaleDimension = "Z";
-                            ratio = (stl2.bbox.Size.z + 0.5 - ps.PrintAreaWidth) / stl2.bbox.Size.z;
+                            ratio = (stl2.bbox.Size.z + 0.5 - ps.PrintAreaHeight) / stl2.bbox.Size.z;
                         }
                     }
                     else
@@ -373,12 +373,12 @@ namespace SmartPrep.Library
                         if (stl2.bbox.Size.y + remainingSpace >= stl2.bbox.Size.z)
                         {
                             autoscaleDimension = "Y";
-                            ratio = (stl2.bbox.Size.y + (double)(remainingSpace) - ps.PrintAreaWidth) / stl2.bbox.Size.y;
+                            ratio = (stl2.bbox.Size.y + (double)(remainingSpace) - ps.PrintAreaDepth) / stl2.bbox.Size.y;
                         }
                         else
                         {
                             autoscaleDimension = "Z";
-                            ratio = (stl2.bbox.Size.z + 0.5 - ps.PrintAreaWidth) / stl2.bbox.Size.z;
+                            ratio = (stl2.bbox.Size.z + 0.5 - ps.PrintAreaHeight) / stl2.bbox.Size.z;
                         }
                     }
 
