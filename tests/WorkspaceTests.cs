@@ -242,6 +242,15 @@ namespace SmartPrep.Tests
             App.WaitFor(() => control.LockAspectRatio, "uniform scaling on");
             set("Scale", "numericX", 2);
             Assert.Equal(new[] { 2f, 1f, 1f }, new[] { model.Scale.x, model.Scale.y, model.Scale.z });
+
+            // A uniform scale that would take Y past its field's maximum leaves the scale as it is.
+            App.Run(() => App.Find<Button>(control, "btnUniform").PerformClick());
+            set("Scale", "numericY", 10);
+            App.Run(() => App.Find<Button>(control, "btnUniform").PerformClick());
+            set("Scale", "numericX", 999999);
+            Assert.Equal(new[] { 2f, 10f, 1f }, new[] { model.Scale.x, model.Scale.y, model.Scale.z });
+            set("Scale", "numericX", 4);
+            Assert.Equal(new[] { 4f, 20f, 2f }, new[] { model.Scale.x, model.Scale.y, model.Scale.z });
         }
 
         [Fact]

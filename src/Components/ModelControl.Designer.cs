@@ -78,6 +78,7 @@ namespace SmartPrep.Components
             set
             {
                 ModelController[cbModelFunctions.SelectedItem.ToString()].X = value;
+                cbModelFunctions_SelectedValueChanged(this, EventArgs.Empty);
             }
         }
 
@@ -91,6 +92,7 @@ namespace SmartPrep.Components
             set
             {
                 ModelController[cbModelFunctions.SelectedItem.ToString()].Y = value;
+                cbModelFunctions_SelectedValueChanged(this, EventArgs.Empty);
             }
         }
 
@@ -104,6 +106,7 @@ namespace SmartPrep.Components
             set
             {
                 ModelController[cbModelFunctions.SelectedItem.ToString()].Z = value;
+                cbModelFunctions_SelectedValueChanged(this, EventArgs.Empty);
             }
         }
 
@@ -173,7 +176,7 @@ namespace SmartPrep.Components
                         {
                             decimal tempY = numericY.Value * ratio;
                             decimal tempZ = numericZ.Value * ratio;
-                            if (tempY >= 0.01M && tempZ >= 0.01M)
+                            if (tempY >= 0.01M && tempZ >= 0.01M && tempY <= numericY.Maximum && tempZ <= numericZ.Maximum)
                             {
                                 numericY.Value = tempY;
                                 numericZ.Value = tempZ;
@@ -227,7 +230,7 @@ namespace SmartPrep.Components
                         {
                             decimal tempX = numericX.Value * ratio;
                             decimal tempZ = numericZ.Value * ratio;
-                            if (tempX >= 0.01M && tempZ >= 0.01M)
+                            if (tempX >= 0.01M && tempZ >= 0.01M && tempX <= numericX.Maximum && tempZ <= numericZ.Maximum)
                             {
                                 numericX.Value = tempX;
                                 numericZ.Value = tempZ;
@@ -283,7 +286,7 @@ namespace SmartPrep.Components
                         {
                             decimal tempX = numericX.Value * ratio;
                             decimal tempY = numericY.Value * ratio;
-                            if (tempX >= 0.01M && tempY >= 0.01M)
+                            if (tempX >= 0.01M && tempY >= 0.01M && tempX <= numericX.Maximum && tempY <= numericY.Maximum)
                             {
                                 numericX.Value = tempX;
                                 numericY.Value = tempY;
