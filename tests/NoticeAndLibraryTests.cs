@@ -17,10 +17,16 @@ namespace SmartPrep.Tests
             // At its start the program read a feed with an older version and no notice.
             App.WaitFor(() => bar.updates != null, "the feed read at start");
             Assert.False(App.Run(() => bar.Visible));
+            LinkLabel software = App.Find<LinkLabel>(bar, "linkLabelSoftwareNotification"), filaments = App.Find<LinkLabel>(bar, "linkLabelFirmwareNotification");
+            // A version that is not dotted numbers shows no software notice, and the filament
+            // notice still shows.
+            App.WriteFeed("99.2-beta", "1");
+            App.Run(() => bar.CheckForUpdate());
+            App.WaitFor(() => filaments.Visible, "the filament notice");
+            Assert.False(App.Run(() => software.Visible));
 
             App.WriteFeed("99.1.0", "1");
             App.Run(() => bar.CheckForUpdate());
-            LinkLabel software = App.Find<LinkLabel>(bar, "linkLabelSoftwareNotification"), filaments = App.Find<LinkLabel>(bar, "linkLabelFirmwareNotification");
             App.WaitFor(() => bar.Visible && software.Visible && filaments.Visible, "the update bar");
             App.Run(() =>
             {

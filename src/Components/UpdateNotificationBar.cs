@@ -59,13 +59,13 @@ namespace SmartPrep.Components
         /// </summary>
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Only the top two levels are null-checked; a feed missing Windows, Data, Firmware or
-            // PB throws here instead.
             if (updates != null && updates.Software != null)
             {
-                // Version parsing throws on text that is not dotted numbers, such as "1.2-beta".
+                // A feed missing Windows or Data, or a version that is not dotted numbers, such as
+                // "1.2-beta", leaves the server's version null, which every version is above.
                 Version AppCurrentVersion = new Version(Application.ProductVersion);
-                Version serverSoftwareVersion = new Version(updates.Software.Windows.Data.Version);
+                Version serverSoftwareVersion;
+                Version.TryParse(updates.Software.Windows != null && updates.Software.Windows.Data != null ? updates.Software.Windows.Data.Version : null, out serverSoftwareVersion);
                 int versionComparison = AppCurrentVersion.CompareTo(serverSoftwareVersion);
                 
                 Debug.WriteLine(versionComparison);
@@ -97,7 +97,7 @@ namespace SmartPrep.Components
 
                 // Here the version field acts as a flag: only the exact string "1" shows the
                 // filament notice.
-                if (updates.Firmware.PB.Data.Version == "1")
+                if (updates.Firmware != null && updates.Firmware.PB != null && updates.Firmware.PB.Data != null && updates.Firmware.PB.Data.Version == "1")
                 {
                     this.Invoke((MethodInvoker)(() => {
                         Visible = true;
