@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 missing=""
-for package in mono-devel xvfb xauth xdotool gcc python3; do
+for package in mono-devel xvfb xauth xdotool gcc python3 openssl; do
   dpkg -s "$package" >/dev/null 2>&1 || missing="$missing $package"
 done
 if [ -n "$missing" ]; then

@@ -50,8 +50,12 @@ namespace SmartPrep.Tests
             ThreadPool.SetMinThreads(32, 32);
             WriteFeed("0.1", "0");
             int port = FreePort();
-            Spawn("python3", Path.Combine(Root, "stubs/update-server/server.py") + " " + Feed + " --port " + port);
+            Spawn("python3", Path.Combine(Root, "stubs/update-server/server.py") + " " + Feed + " --port " + port + " --certs " + Folder);
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            // Mono trusts the stand-in's certificate from a store in the tests' own folder.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, "config"));
+            Assert(() => { try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; } }, "the update server");
+            Process.Start(new ProcessStartInfo("cert-sync", "--quiet --user " + Path.Combine(Folder, "server.pem")) { UseShellExecute = false }).WaitForExit();
             Environment.SetEnvironmentVariable("WMI_DEVICE_LIST", Devices);
             // xunit's test domain names its base folder without the final separator that a
             // program's own domain has, and the resources path is joined on that.

@@ -39,14 +39,15 @@ namespace SmartPrep.Components
         {
             try
             {
-                XmlTextReader xTextReader = new XmlTextReader("http://api.updates.example/serial/update/" + "SmartPrepUpdateCheck");
-                // DTDs are refused and no resolver is set, so the feed cannot pull in external
-                // entities or files.
-                xTextReader.DtdProcessing = DtdProcessing.Prohibit;
-                xTextReader.XmlResolver = null;
-                XmlSerializer xmlSerializer = new XmlSerializer(typeof(Updates));
-                updates = (Updates)xmlSerializer.Deserialize(xTextReader);
-                
+                using (XmlTextReader xTextReader = new XmlTextReader("https://api.updates.example/serial/update/" + "SmartPrepUpdateCheck"))
+                {
+                    // DTDs are refused and no resolver is set, so the feed cannot pull in external
+                    // entities or files.
+                    xTextReader.DtdProcessing = DtdProcessing.Prohibit;
+                    xTextReader.XmlResolver = null;
+                    XmlSerializer xmlSerializer = new XmlSerializer(typeof(Updates));
+                    updates = (Updates)xmlSerializer.Deserialize(xTextReader);
+                }
             }
             catch (Exception)
             {
