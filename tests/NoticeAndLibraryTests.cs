@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using SmartPrep.Components;
 using Xunit;
@@ -71,6 +75,25 @@ namespace SmartPrep.Tests
             App.WaitFor(() => App.Models().Count == 1, "the downloaded model");
             Assert.Equal("library-part.stl", App.Models()[0].name);
             Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(download));
+
+            // A download that the server cuts short opens nothing.
+            string text = File.ReadAllText(Stl.Ascii("cut.stl", Stl.Box(15, 15, 15)));
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            new Thread(() =>
+            {
+                using (Socket client = server.AcceptSocket())
+                {
+                    client.Receive(new byte[4096]);
+                    string part = text.Substring(0, text.Length / 2);
+                    client.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n" + part.Length.ToString("x") + "\r\n" + part + "\r\n"));
+                }
+                server.Stop();
+            }).Start();
+            link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/cut.stl"), "");
+            App.Run(() => navigating.Invoke(Library(), new object[] { null, link }));
+            App.WaitFor(() => !Application.OpenForms.OfType<SmartPrep.Controls.Loading>().Any(), "the download's end");
+            Assert.Single(App.Models());
         }
     }
 }

@@ -55,7 +55,7 @@ namespace SmartPrep.Components
         void client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
             loadingWindow.Close();
-            if (!e.Cancelled)
+            if (!e.Cancelled && e.Error == null)
             {
                 Main.main.LoadGCodeOrSTL(Configuration.AppPath_ModelLibrary + fileName);
             }
