@@ -1,8 +1,11 @@
+using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SmartPrep.Controls;
+using SmartPrep.Library;
 using Xunit;
 
 namespace SmartPrep.Tests
@@ -17,6 +20,9 @@ namespace SmartPrep.Tests
             Assert.Equal("No printer connected", Printer.Info);
             using (new Printer("--serial SP200-0002 --name Replugged"))
                 Assert.StartsWith("Replugged", Printer.Info);
+            // Each connect finds the printer again, with its handlers on the watcher once.
+            Delegate connected = (Delegate)typeof(PrinterWatcher).GetField("PrinterConnectedUpdate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PrinterWatcher.Instance);
+            Assert.Single(connected.GetInvocationList());
         }
 
         static string ShowFilamentWindow()

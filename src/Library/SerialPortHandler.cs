@@ -192,9 +192,12 @@ namespace SmartPrep.Library
 
         public void FindPrinter()
         {
+            // Each connect calls this again, so the handlers are taken off before they are added.
+            PrinterWatcher.Instance.PrinterConnectedUpdate -= new PrinterWatcher.PrinterConnected(Instance_PrinterConnectedUpdate);
             PrinterWatcher.Instance.PrinterConnectedUpdate += new PrinterWatcher.PrinterConnected(Instance_PrinterConnectedUpdate);
 
 
+            PrinterWatcher.Instance.PrinterDisconnectedUpdate -= new PrinterWatcher.PrinterDisconnected(Instance_PrinterDisconnectedUpdate);
             PrinterWatcher.Instance.PrinterDisconnectedUpdate += new PrinterWatcher.PrinterDisconnected(Instance_PrinterDisconnectedUpdate);
             Main.main.UpdateUI();
         }
