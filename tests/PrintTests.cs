@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -59,6 +60,9 @@ namespace SmartPrep.Tests
                 {
                     Print(file);
                     App.WaitFor(() => Main.main.lbUserMessage.Text == error[1], error[1]);
+                    // The space check leaves the G-code file open no more than the transfer does.
+                    App.WaitFor(() => !Process.Start(new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true })
+                        .StandardOutput.ReadToEnd().Contains(file), "the G-code file's close", 5);
                     // A failed print ends the transfer, so the firmware update that follows runs.
                     UpdateFirmware(printer);
                 }

@@ -804,10 +804,10 @@ namespace SmartPrep.Library
                         {
                             foreach (Match m in regEx.Matches(this.line))
                             {
-                                // A new FileStream is opened for every match and assigned over fs.
-                                // The file size is compared with the reported free SD space, in
-                                // the same units as FileStream.Length. A parse failure is also
-                                // reported as NoSpace.
+                                // A FileStream is opened for every match to measure the file, and
+                                // closed again. The file size is compared with the reported free SD
+                                // space, in the same units as FileStream.Length. A parse failure is
+                                // also reported as NoSpace.
                                 this.fs = new FileStream(this.TnPFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                                 if (this.fs.Length <= Convert.ToInt64(m.Groups[1].Value))
                                 {
@@ -821,6 +821,7 @@ namespace SmartPrep.Library
                                         this.OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.NoSpace, null));
                                     }
                                 }
+                                this.fs.Close();
                             }
                         }
                         catch
