@@ -335,7 +335,8 @@ namespace SmartPrep.Library
                     this.serialPort.Close();
                     this.serialPort = null;
                     // Clearing the singleton lets the next Instance access build a fresh handler
-                    // with a new timer. The old timer is not stopped here.
+                    // with a new timer, so the old timer is stopped here.
+                    this.timer.Stop();
                     SerialPortHandler._Instance = null;
                 }
                 PrinterWatcher.Instance.Stop();
@@ -444,7 +445,7 @@ namespace SmartPrep.Library
                 while (this.serialPort.BytesToRead > 0)
                 {
                     byte[] data = new byte[this.serialPort.BytesToRead];
-                    Instance.SerialPort.Read(data, 0, this.serialPort.BytesToRead);
+                    Instance.SerialPort.Read(data, 0, data.Length);
 
                     this.line += Encoding.UTF8.GetString(data, 0, data.Length);
                 }
@@ -746,11 +747,11 @@ namespace SmartPrep.Library
                         if (readLength <= 0)
                         {
                             READ_DELAY = 500;
+                            this.fs.Close();
+                            this.fs.Dispose();
                             this.StopCBFirmwareUpdate();
 
                             this.OnFirmwareUpdateStatus(null, new FirmwareStatusEventArgs(FirmwareUpdateStatusType.UpdateAborted, null));
-                            this.fs.Close();
-                            this.fs.Dispose();
                         }
                         else
                         {
