@@ -46,6 +46,7 @@ namespace SmartPrep.Controls
                 Graphics graphics = e.Graphics;
                 Rectangle bounds = e.CellBounds;
                 graphics.FillRectangle(brush, bounds);
+                brush.Dispose();
             }
         }
 
