@@ -61,7 +61,6 @@ namespace SmartPrep.Tests
             // program's own domain has, and the resources path is joined on that.
             Configuration._Path_Resources = Configuration._Path + Path.DirectorySeparatorChar + @"Resources\";
             AppDomain.CurrentDomain.ProcessExit += (sender, e) => processes.ForEach(Stop);
-            Thread.Sleep(500);
             Thread ui = new Thread(() => typeof(Main).Assembly.EntryPoint.Invoke(null, null));
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
