@@ -91,7 +91,7 @@ namespace SmartPrep.Components
             this.linkLabelFirmwareNotification.Text = "Firmware update version {0} is available";
             this.linkLabelFirmwareNotification.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.linkLabelFirmwareNotification.Visible = false;
-            this.linkLabelFirmwareNotification.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelFirmwareNotification_LinkClicked_1);
+            this.linkLabelFirmwareNotification.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelFirmwareNotification_LinkClicked);
             // 
             // linkLabelSoftwareNotification
             // 
@@ -109,7 +109,7 @@ namespace SmartPrep.Components
             this.linkLabelSoftwareNotification.Text = "A new SmartPrep software version {0} is available";
             this.linkLabelSoftwareNotification.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.linkLabelSoftwareNotification.Visible = false;
-            this.linkLabelSoftwareNotification.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelFirmwareNotification_LinkClicked);
+            this.linkLabelSoftwareNotification.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelSoftwareNotification_LinkClicked);
             // 
             // pbSoftwareIcon
             // 

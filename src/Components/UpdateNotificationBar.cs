@@ -117,12 +117,12 @@ namespace SmartPrep.Components
             }
         }
 
-        private void linkLabelFirmwareNotification_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelSoftwareNotification_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             OpenWebLink(e.Link.LinkData as string);
         }
 
-        private void linkLabelFirmwareNotification_LinkClicked_1(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelFirmwareNotification_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             OpenWebLink(e.Link.LinkData as string);
         }
