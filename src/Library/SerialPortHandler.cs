@@ -12,7 +12,6 @@ namespace SmartPrep.Library
 {
     public sealed class SerialPortHandler
     {
-// Methods
         private SerialPortHandler()
         {
             this.timer = new global::System.Timers.Timer(3000);
@@ -27,13 +26,11 @@ namespace SmartPrep.Library
         /// </summary>
         private void timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            object obj2;
-            Monitor.Enter(obj2 = this.syncLock);
-            try
+            lock (this.syncLock)
             {
                 Debug.WriteLine(string.Format("Time: {0} Retry: {1}", DateTime.Now, this.retry));
-                string serialPort = this.FindPort();
-                if (string.IsNullOrEmpty(serialPort))
+                string portName = this.FindPort();
+                if (string.IsNullOrEmpty(portName))
                 {
                     this.printerInfo = null;
 
@@ -44,7 +41,7 @@ namespace SmartPrep.Library
                         this.serialPort = null;
                     }
                 }
-                else if ((this.serialPort != null) )
+                else if (this.serialPort != null)
                 {
                     // retry is reset only by info replies. After more than three unanswered polls,
                     // cached info is cleared and both queries are sent again with a 200 ms gap.
@@ -67,10 +64,6 @@ namespace SmartPrep.Library
                     }
                     this.retry++;
                 }
-            }
-            finally
-            {
-                Monitor.Exit(obj2);
             }
        }
 
@@ -247,11 +240,10 @@ namespace SmartPrep.Library
 
         private bool IsFTDISerialPort(string deviceID)
         {
-            string str2;
             // Matches DeviceIDs such as FTDIBUS\VID_0403+PID_6001..., where [\S] accepts any
             // single separator character.
-            str2 = string.Format(@"FTDIBUS[\S]VID_{0}[\S]PID_{1}.*", "0403", "6001");
-            Regex regexFTDI = new Regex(str2, RegexOptions.IgnoreCase);
+            string pattern = string.Format(@"FTDIBUS[\S]VID_{0}[\S]PID_{1}.*", "0403", "6001");
+            Regex regexFTDI = new Regex(pattern, RegexOptions.IgnoreCase);
             if (regexFTDI.Match(deviceID).Success)
             {
                 return true;
@@ -422,7 +414,7 @@ namespace SmartPrep.Library
             string print_done = "STS:PRINT\\|DONE;";
             string print_pause = "RET:STATEPAUSE;";
 
-            string update_copyan = "RET:UPDATECOPY\\|OK;";
+            string update_copy_done = "RET:UPDATECOPY\\|OK;";
             string update_data = "RET:CHECK\\|\\*(\\d*);END:UPDATEDATA;";
             string update_fail = "RET:UPDATE\\|FAIL;";
             string update_check_fail = "RET:CHECK\\|FAIL;";
@@ -493,7 +485,7 @@ namespace SmartPrep.Library
                                 {
                                     // Example: after 3 chunks of a 1500-byte file, readOffset is
                                     // 900, so 900/1500*100 gives 60.
-                                    int percentComplete = (int)(((float)this.readOffset / (float)this.fs.Length) * 100);
+                                    int percentComplete = (int)(((float)this.readOffset / this.fs.Length) * 100);
                                     OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.TransferProgress, percentComplete.ToString()));
                                 }
 
@@ -521,9 +513,10 @@ namespace SmartPrep.Library
                 {
                     if (isTransferAndPrint)
                     {
-                        // Unlike the other branches, this call and the ones at 466, 477, 515 and
-                        // 524 do not check OnPrintStatus for null. A missing subscriber throws
-                        // here, and the outer catch only logs it.
+                        // Unlike the other branches, this call and the InitPrint, PrintStarted,
+                        // PrintingProgress, PrintCompleted and PrintPaused ones below do not check
+                        // OnPrintStatus for null. A missing subscriber throws here, and the outer
+                        // catch only logs it.
                         this.OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.InitFile, null));
                         this.Write("GET:PRINTSTATE;");
                         hasResponse = true;
@@ -718,7 +711,7 @@ namespace SmartPrep.Library
 
                                     if (this.OnFirmwareUpdateStatus != null)
                                     {
-                                        int percentComplete = (int)(((float)this.readOffset / (float)this.fs.Length) * 100);
+                                        int percentComplete = (int)(((float)this.readOffset / this.fs.Length) * 100);
                                         this.OnFirmwareUpdateStatus(null, new FirmwareStatusEventArgs(FirmwareUpdateStatusType.UpdateProgress, percentComplete.ToString()));
                                     }
                                 }
@@ -729,7 +722,7 @@ namespace SmartPrep.Library
                     }
                 }
 
-                regEx = new Regex(update_copyan, RegexOptions.IgnoreCase);
+                regEx = new Regex(update_copy_done, RegexOptions.IgnoreCase);
                 if (regEx.IsMatch(this.line))
                 {
                     if (isCBFirmwareUpdate)
@@ -766,7 +759,7 @@ namespace SmartPrep.Library
 
                             if (this.OnFirmwareUpdateStatus != null)
                             {
-                                int percentComplete = (int)(((float)this.readOffset / (float)this.fs.Length) * 100);
+                                int percentComplete = (int)(((float)this.readOffset / this.fs.Length) * 100);
                                 this.OnFirmwareUpdateStatus(null, new FirmwareStatusEventArgs(FirmwareUpdateStatusType.UpdateProgress, percentComplete.ToString()));
                             }
                         }
@@ -868,7 +861,7 @@ namespace SmartPrep.Library
 
                             if (this.OnPrintStatus != null)
                             {
-                                int percentComplete = (int)(((float)this.readOffset / (float)this.fs.Length) * 100);
+                                int percentComplete = (int)(((float)this.readOffset / this.fs.Length) * 100);
                                 this.OnPrintStatus(null, new PrintStatusEventArgs(PrinterStatusType.TransferProgress, percentComplete.ToString()));
                             }
                         }
@@ -1021,8 +1014,6 @@ namespace SmartPrep.Library
         /// </summary>
         public static string calculateCRC(byte[] _arr)
         {
-            string _re = "";
-
             int sum = 0;
 
             for (int i = 0; i < _arr.Length; i++)
@@ -1034,7 +1025,7 @@ namespace SmartPrep.Library
 
 
             //CONVERT FINAL VALUE TO STINRG
-            return _re + (sum).ToString();
+            return sum.ToString();
         }
 
 
@@ -1124,26 +1115,19 @@ namespace SmartPrep.Library
         }
 
         #endregion
-        // Properties
         public static SerialPortHandler Instance
         {
             get
             {
-                object obj2;
                 // Lazy singleton creation under a static lock. The first access also starts the 3
                 // s poll timer.
-                Monitor.Enter(obj2 = padlock);
-                try
+                lock (padlock)
                 {
                     if (_Instance == null)
                     {
                         _Instance = new SerialPortHandler();
                     }
                     return _Instance;
-                }
-                finally
-                {
-                    Monitor.Exit(obj2);
                 }
             }
         }
@@ -1155,7 +1139,7 @@ namespace SmartPrep.Library
             get
             {
                 // Returns true only when a port exists and is open.
-                return (this.serialPort != null) && (this.serialPort.IsOpen && this.serialPort.IsOpen);
+                return (this.serialPort != null) && this.serialPort.IsOpen;
             }
         }
 
@@ -1173,7 +1157,6 @@ namespace SmartPrep.Library
             }
         }
 
-        // Fields
         public string DeviceID = string.Empty;
         private System.IO.FileStream fs;
         private string crc = string.Empty;
