@@ -104,7 +104,7 @@ namespace SmartPrep.Library
                     // unselect everything else
                     foreach (ListViewItem item in ThreeDControl.threeDControl.ModelList.Items)
                     {
-                        if (item.Selected && ((PrintModel)item.Tag != (PrintModel)sel))
+                        if (item.Selected && (item.Tag != sel))
                             item.Selected = false;
                     }
                     SetObjectSelected((PrintModel)sel, true);
@@ -121,8 +121,7 @@ namespace SmartPrep.Library
         {
 
 
-            PrintModel stl2 = new PrintModel();
-            FileInfo fi = new FileInfo(file);
+            PrintModel model = new PrintModel();
 
             Controls.Loading l = new Controls.Loading("LOADING MODEL");
           
@@ -132,22 +131,22 @@ namespace SmartPrep.Library
             l.Show(Main.main);
             try
             {
-                stl2.Load(file, l.ipp);
-                stl2.UpdateOrigin();
-                stl2.Center(ps.PrintAreaWidth / 2,ps.PrintAreaDepth / 2);
+                model.Load(file, l.ipp);
+                model.UpdateOrigin();
+                model.Center(ps.PrintAreaWidth / 2,ps.PrintAreaDepth / 2);
 
-                stl2.Land();
+                model.Land();
 
-                if (stl2.ActiveModel.triangles.Count > 0)
+                if (model.ActiveModel.triangles.Count > 0)
                 {
-                    AddObject(stl2);
-                    cont.models.AddLast(stl2);
+                    AddObject(model);
+                    cont.models.AddLast(model);
                     if (Main.main.autoArrangeToolStripMenuItem.Checked)
                     {
                         Main.main.threeDControl.Autoposition();
                     }
                     // Passing true lets an oversized model be scaled down once, on import only.
-                    updateSTLState(stl2, true);
+                    updateSTLState(model, true);
                 }
             }
             finally
@@ -193,8 +192,8 @@ namespace SmartPrep.Library
                     int modelNum = reader.ReadInt32();
                     for (int n=0;n< modelNum; n++)
                     {
-                        PrintModel stl2 = new PrintModel();
-                        stl2.name = reader.ReadString();
+                        PrintModel model = new PrintModel();
+                        model.name = reader.ReadString();
 
                         decimal px = reader.ReadDecimal();
                         decimal py = reader.ReadDecimal();
@@ -213,25 +212,25 @@ namespace SmartPrep.Library
 
                         // The transform is assigned after Load, so the saved values replace anything
                         // Load set.
-                        stl2.Load(reader);
-                        stl2.Position.x = (float)px;
-                        stl2.Position.y = (float)py;
-                        stl2.Position.z = (float)pz;
+                        model.Load(reader);
+                        model.Position.x = (float)px;
+                        model.Position.y = (float)py;
+                        model.Position.z = (float)pz;
 
-                        stl2.Rotation.x = (float)rx;
-                        stl2.Rotation.y = (float)ry;
-                        stl2.Rotation.z = (float)rz;
+                        model.Rotation.x = (float)rx;
+                        model.Rotation.y = (float)ry;
+                        model.Rotation.z = (float)rz;
 
-                        stl2.Scale.x = (float)sx;
-                        stl2.Scale.y = (float)sy;
-                        stl2.Scale.z = (float)sz;
+                        model.Scale.x = (float)sx;
+                        model.Scale.y = (float)sy;
+                        model.Scale.z = (float)sz;
 
 
                         // Scene models are neither centered nor landed, and no fit check runs here.
-                        if (stl2.ActiveModel.triangles.Count > 0)
+                        if (model.ActiveModel.triangles.Count > 0)
                         {
-                            AddObject(stl2);
-                            cont.models.AddLast(stl2);
+                            AddObject(model);
+                            cont.models.AddLast(model);
                         }
 
                     }
@@ -252,39 +251,38 @@ namespace SmartPrep.Library
         {
 
 
-            PrintModel stl2 = new PrintModel();
-            FileInfo fi = new FileInfo(file);
+            PrintModel model = new PrintModel();
 
             Controls.Loading l = new Controls.Loading("LOADING");
 
             l.Visible = false;
             Main.main.ThreeDPanel.Enabled = false; Main.main.MainMenuStrip.Enabled = false; Main.main.toolStripMain.Enabled = false;
             l.Show(Main.main);
-            stl2.Load(file, l.ipp);
-            stl2.Center(-4, ps.PrintAreaDepth / 2);
+            model.Load(file, l.ipp);
+            model.Center(-4, ps.PrintAreaDepth / 2);
 
-            stl2.Land();
+            model.Land();
 
             l.Close();
             Main.main.ThreeDPanel.Enabled = true; Main.main.MainMenuStrip.Enabled = true; Main.main.toolStripMain.Enabled = true;
 
-            if (stl2.ActiveModel.triangles.Count > 0)
+            if (model.ActiveModel.triangles.Count > 0)
             {
-                return stl2;
+                return model;
             } else
                 return null;
         }
 
         /// <summary>
         /// Recomputes the bounds, size labels, overlap flags and outside flags for all listed
-        /// models. addNewModel also allows stl2 to be scaled down to fit.
+        /// models. addNewModel also allows the given model to be scaled down to fit.
         /// </summary>
-        public void updateSTLState(PrintModel stl2,bool addNewModel=false)
+        public void updateSTLState(PrintModel model,bool addNewModel=false)
         {
 
             bool modelcolorChanged = false;
-            stl2.UpdateBoundingBox();
-            stl2.UpdateOrigin();
+            model.UpdateBoundingBox();
+            model.UpdateOrigin();
 
             LinkedList<PrintModel> ListObject = ListObjects(false);
             double maxHeight = 0;
@@ -330,76 +328,76 @@ namespace SmartPrep.Library
             // A model counts as inside only when all eight bounding box corners pass PointInside.
             if (addNewModel)
             {
-                //  Check if movingModel is outside then scale down
-                if (!Controls.ps.PointInside(stl2.xMin, stl2.yMin, stl2.zMin, 6) ||
-                                !Controls.ps.PointInside(stl2.xMax, stl2.yMin, stl2.zMin, 6) ||
-                                !Controls.ps.PointInside(stl2.xMin, stl2.yMax, stl2.zMin, 6) ||
-                                !Controls.ps.PointInside(stl2.xMax, stl2.yMax, stl2.zMin, 6) ||
-                                !Controls.ps.PointInside(stl2.xMin, stl2.yMin, stl2.zMax, 6) ||
-                                !Controls.ps.PointInside(stl2.xMax, stl2.yMin, stl2.zMax, 6) ||
-                                !Controls.ps.PointInside(stl2.xMin, stl2.yMax, stl2.zMax, 6) ||
-                                !Controls.ps.PointInside(stl2.xMax, stl2.yMax, stl2.zMax, 6)
+                //  Check if model is outside then scale down
+                if (!Controls.ps.PointInside(model.xMin, model.yMin, model.zMin, 6) ||
+                                !Controls.ps.PointInside(model.xMax, model.yMin, model.zMin, 6) ||
+                                !Controls.ps.PointInside(model.xMin, model.yMax, model.zMin, 6) ||
+                                !Controls.ps.PointInside(model.xMax, model.yMax, model.zMin, 6) ||
+                                !Controls.ps.PointInside(model.xMin, model.yMin, model.zMax, 6) ||
+                                !Controls.ps.PointInside(model.xMax, model.yMin, model.zMax, 6) ||
+                                !Controls.ps.PointInside(model.xMin, model.yMax, model.zMax, 6) ||
+                                !Controls.ps.PointInside(model.xMax, model.yMax, model.zMax, 6)
 
                             )
                 {
                     double ratio;
                     string autoscaleDimension;
 
-                    float remainingSpace = (float)12.5;
+                    float remainingSpace = 12.5f;
                     // The margin added to the size is 12.5 with Brim, otherwise 0.5.
                     if (Main.main.advanceSetting.cbModelBase.SelectedItem.ToString() != "Brim")
                     {
-                        remainingSpace = (float).5;
+                        remainingSpace = .5f;
                     }
 
-                    if (stl2.bbox.Size.x >= stl2.bbox.Size.y)
+                    if (model.bbox.Size.x >= model.bbox.Size.y)
                     {
-                        if (stl2.bbox.Size.x + remainingSpace >= stl2.bbox.Size.z)
+                        if (model.bbox.Size.x + remainingSpace >= model.bbox.Size.z)
                         {
                             autoscaleDimension = "X";
                             // The scale becomes 1 - ratio = (PrintAreaWidth - margin) / size. With
                             // size 250, width 200 and Brim, ratio is 62.5 / 250 = 0.25, so the
                             // scale is 0.75.
-                            ratio = (stl2.bbox.Size.x + (double)(remainingSpace) - ps.PrintAreaWidth) / stl2.bbox.Size.x;
+                            ratio = (model.bbox.Size.x + (double)(remainingSpace) - ps.PrintAreaWidth) / model.bbox.Size.x;
                         }
                         else
                         {
                             autoscaleDimension = "Z";
-                            ratio = (stl2.bbox.Size.z + 0.5 - ps.PrintAreaHeight) / stl2.bbox.Size.z;
+                            ratio = (model.bbox.Size.z + 0.5 - ps.PrintAreaHeight) / model.bbox.Size.z;
                         }
                     }
                     else
                     {
-                        if (stl2.bbox.Size.y + remainingSpace >= stl2.bbox.Size.z)
+                        if (model.bbox.Size.y + remainingSpace >= model.bbox.Size.z)
                         {
                             autoscaleDimension = "Y";
-                            ratio = (stl2.bbox.Size.y + (double)(remainingSpace) - ps.PrintAreaDepth) / stl2.bbox.Size.y;
+                            ratio = (model.bbox.Size.y + (double)(remainingSpace) - ps.PrintAreaDepth) / model.bbox.Size.y;
                         }
                         else
                         {
                             autoscaleDimension = "Z";
-                            ratio = (stl2.bbox.Size.z + 0.5 - ps.PrintAreaHeight) / stl2.bbox.Size.z;
+                            ratio = (model.bbox.Size.z + 0.5 - ps.PrintAreaHeight) / model.bbox.Size.z;
                         }
                     }
 
                     string warningMessage = string.Empty;
                     // Using the same factor on all axes keeps proportions. It replaces the
                     // existing scale rather than multiplying it.
-                    stl2.Scale.x = (float)(1 - ratio);
+                    model.Scale.x = (float)(1 - ratio);
 
-                    stl2.Scale.y = (float)(1 - ratio);
+                    model.Scale.y = (float)(1 - ratio);
 
-                    stl2.Scale.z = (float)(1 - ratio);
+                    model.Scale.z = (float)(1 - ratio);
 
-                    stl2.Land();
+                    model.Land();
                     // Selected before the zero move so the moved handler picks it up and refreshes
                     // its fields and state.
-                    SetObjectSelected(stl2, true);
-                    stl2.Center((float)(ps.PrintAreaWidth / 2),(float)(ps.PrintAreaDepth / 2));
+                    SetObjectSelected(model, true);
+                    model.Center(ps.PrintAreaWidth / 2,ps.PrintAreaDepth / 2);
                     // A zero delta reruns objectMoved without shifting anything.
                     ThreeDControl.threeDControl.view.eventObjectMoved(0, 0);
                     // Rounded to two decimals for the message, so 0.75 shows as 75%.
-                    float warningValue = (float)Math.Round(stl2.Scale.x * 100) / 100;
+                    float warningValue = (float)Math.Round(model.Scale.x * 100) / 100;
 
                     switch (autoscaleDimension)
                     {
@@ -503,7 +501,7 @@ namespace SmartPrep.Library
         public bool anyModelOutsideTheBed()
         {
             LinkedList<PrintModel> ListObject = ListObjects(false);
-            bool yy = false;
+            bool newlyOutside = false;
             foreach (var obj in ListObject)
             {
                 if (!Controls.ps.PointInside(obj.xMin, obj.yMin, obj.zMin, 6) ||
@@ -517,11 +515,11 @@ namespace SmartPrep.Library
                     )
                 {
                     if (!obj.outside)
-                        yy = true;
+                        newlyOutside = true;
                 }
             }
           
-            return yy;
+            return newlyOutside;
         }
 
         /// <summary>
