@@ -43,9 +43,7 @@ namespace SmartPrep.Controls
             }
             if (brush != null)
             {
-                Graphics graphics = e.Graphics;
-                Rectangle bounds = e.CellBounds;
-                graphics.FillRectangle(brush, bounds);
+                e.Graphics.FillRectangle(brush, e.CellBounds);
                 brush.Dispose();
             }
         }

@@ -51,7 +51,7 @@ namespace SmartPrep.Controls
         private void cbPrinterType_SelectedValueChanged(object sender, EventArgs e)
         {
             // Key 0 stands for "no real type chosen"; any other key enables OK.
-            int printerType = Convert.ToInt32(((KeyValuePair<int, string>)cbPrinterType.SelectedItem).Key);
+            int printerType = ((KeyValuePair<int, string>)cbPrinterType.SelectedItem).Key;
             if (printerType != 0)
             {
                 btnPrinterTypeOK.ForeColor = ColorTranslator.FromHtml(Configuration.BtnTextColor);
