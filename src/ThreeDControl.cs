@@ -93,7 +93,7 @@ namespace SmartPrep
             PrintModel ruler = File.Exists(rulerFile) ? stl.LoadRuler(rulerFile) : null;
             if (ruler != null)
             {
-                ruler.Scale.y = ps.PrintAreaDepth / ruler.bbox.Size.y;
+                ruler.Scale.y = PrintArea.PrintAreaDepth / ruler.bbox.Size.y;
                 ruler.UpdateBoundingBox();
                 view.models.AddLast(ruler);
             }
@@ -162,7 +162,7 @@ namespace SmartPrep
             {
                 model.UpdateBoundingBox();
                 Coord3D size = model.bbox.Size;
-                if (x > gap && x + size.x > ps.PrintAreaWidth - gap)
+                if (x > gap && x + size.x > PrintArea.PrintAreaWidth - gap)
                 {
                     x = gap;
                     y += rowDepth + gap;

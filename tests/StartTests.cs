@@ -17,8 +17,8 @@ namespace SmartPrep.Tests
             Assert.Equal(ColorTranslator.FromHtml("#eeeeee"), App.OkColorOnPrompt);
             Assert.Equal(255, App.OkColorOnPrompt.A);
             Assert.Equal("280", Configuration.PRINTERTYPE);
-            Assert.Equal(280f, ps.PrintAreaWidth);
-            Assert.Equal(280f, ps.PrintAreaDepth);
+            Assert.Equal(280f, PrintArea.PrintAreaWidth);
+            Assert.Equal(280f, PrintArea.PrintAreaDepth);
             Assert.True(App.Run(() => main.Visible));
         }
     

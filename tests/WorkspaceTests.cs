@@ -38,7 +38,7 @@ namespace SmartPrep.Tests
         {
             return App.Run(() =>
             {
-                float zoom = Math.Min((workspace.view.Width - 20) / (ps.PrintAreaWidth + 20), (workspace.view.Height - 20) / ps.PrintAreaDepth);
+                float zoom = Math.Min((workspace.view.Width - 20) / (PrintArea.PrintAreaWidth + 20), (workspace.view.Height - 20) / PrintArea.PrintAreaDepth);
                 return workspace.view.PointToScreen(new Point((int)(10 + (x + 15) * zoom), (int)(workspace.view.Height - 10 - y * zoom)));
             });
         }
@@ -59,8 +59,8 @@ namespace SmartPrep.Tests
             Assert.Equal(new[] { "ascii.stl", "binary.stl" }, models.Select(m => m.name));
             foreach (PrintModel model in models)
             {
-                AssertNear(ps.PrintAreaWidth / 2, (model.xMin + model.xMax) / 2);
-                AssertNear(ps.PrintAreaDepth / 2, (model.yMin + model.yMax) / 2);
+                AssertNear(PrintArea.PrintAreaWidth / 2, (model.xMin + model.xMax) / 2);
+                AssertNear(PrintArea.PrintAreaDepth / 2, (model.yMin + model.yMax) / 2);
                 AssertNear(0, model.zMin);
                 AssertNear(0, model.Position.z);
                 Assert.True(model.Selected);
@@ -90,7 +90,7 @@ namespace SmartPrep.Tests
         {
             App.Open(Stl.Ascii("large.stl", Stl.Box(350, 100, 50)));
             PrintModel model = App.Models().Single();
-            AssertNear((ps.PrintAreaWidth - 0.5) / 350, model.Scale.x);
+            AssertNear((PrintArea.PrintAreaWidth - 0.5) / 350, model.Scale.x);
             Assert.Equal(model.Scale.x, model.Scale.z);
             Assert.False(model.outside);
             Form warning = OpenForm<MesssageBoxEx>();
@@ -156,7 +156,7 @@ namespace SmartPrep.Tests
             PrintModel ruler = App.Run(() => workspace.view.models.OfType<PrintModel>().Single());
             Assert.True(ruler.xMax < 0);
             AssertNear(0, ruler.yMin);
-            AssertNear(ps.PrintAreaDepth, ruler.yMax);
+            AssertNear(PrintArea.PrintAreaDepth, ruler.yMax);
             Assert.Empty(App.Models());
         }
 
@@ -203,7 +203,7 @@ namespace SmartPrep.Tests
 
             Click(models[0]);
             App.WaitFor(() => !models[1].Selected, "left alone selected");
-            to = OnScreen(ps.PrintAreaWidth + 25, models[0].Position.y);
+            to = OnScreen(PrintArea.PrintAreaWidth + 25, models[0].Position.y);
             App.Xdotool(string.Format("mousedown 1 mousemove {0} {1} mouseup 1", to.X, to.Y));
             App.WaitFor(() => models[0].outside, "the second drag off the bed");
             Assert.True(models[1].outside);
@@ -266,7 +266,7 @@ namespace SmartPrep.Tests
 
             App.Open(Stl.Binary("wide.stl", Stl.Box(350, 100, 50)));
             PrintModel wide = App.Models()[1];
-            AssertNear((ps.PrintAreaWidth - 12.5) / 350, wide.Scale.x);
+            AssertNear((PrintArea.PrintAreaWidth - 12.5) / 350, wide.Scale.x);
             Assert.False(wide.outside);
             Form warning = OpenForm<MesssageBoxEx>();
             Assert.Contains("including its brim", App.Find<Label>(warning, "lbText").Text);

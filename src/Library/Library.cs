@@ -133,7 +133,7 @@ namespace SmartPrep.Library
             {
                 model.Load(file, l.ipp);
                 model.UpdateOrigin();
-                model.Center(ps.PrintAreaWidth / 2,ps.PrintAreaDepth / 2);
+                model.Center(PrintArea.PrintAreaWidth / 2,PrintArea.PrintAreaDepth / 2);
 
                 model.Land();
 
@@ -259,7 +259,7 @@ namespace SmartPrep.Library
             Main.main.ThreeDPanel.Enabled = false; Main.main.MainMenuStrip.Enabled = false; Main.main.toolStripMain.Enabled = false;
             l.Show(Main.main);
             model.Load(file, l.ipp);
-            model.Center(-4, ps.PrintAreaDepth / 2);
+            model.Center(-4, PrintArea.PrintAreaDepth / 2);
 
             model.Land();
 
@@ -329,14 +329,14 @@ namespace SmartPrep.Library
             if (addNewModel)
             {
                 //  Check if model is outside then scale down
-                if (!Controls.ps.PointInside(model.xMin, model.yMin, model.zMin, 6) ||
-                                !Controls.ps.PointInside(model.xMax, model.yMin, model.zMin, 6) ||
-                                !Controls.ps.PointInside(model.xMin, model.yMax, model.zMin, 6) ||
-                                !Controls.ps.PointInside(model.xMax, model.yMax, model.zMin, 6) ||
-                                !Controls.ps.PointInside(model.xMin, model.yMin, model.zMax, 6) ||
-                                !Controls.ps.PointInside(model.xMax, model.yMin, model.zMax, 6) ||
-                                !Controls.ps.PointInside(model.xMin, model.yMax, model.zMax, 6) ||
-                                !Controls.ps.PointInside(model.xMax, model.yMax, model.zMax, 6)
+                if (!Controls.PrintArea.PointInside(model.xMin, model.yMin, model.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(model.xMax, model.yMin, model.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(model.xMin, model.yMax, model.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(model.xMax, model.yMax, model.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(model.xMin, model.yMin, model.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(model.xMax, model.yMin, model.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(model.xMin, model.yMax, model.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(model.xMax, model.yMax, model.zMax, 6)
 
                             )
                 {
@@ -358,12 +358,12 @@ namespace SmartPrep.Library
                             // The scale becomes 1 - ratio = (PrintAreaWidth - margin) / size. With
                             // size 250, width 200 and Brim, ratio is 62.5 / 250 = 0.25, so the
                             // scale is 0.75.
-                            ratio = (model.bbox.Size.x + (double)(remainingSpace) - ps.PrintAreaWidth) / model.bbox.Size.x;
+                            ratio = (model.bbox.Size.x + (double)(remainingSpace) - PrintArea.PrintAreaWidth) / model.bbox.Size.x;
                         }
                         else
                         {
                             autoscaleDimension = "Z";
-                            ratio = (model.bbox.Size.z + 0.5 - ps.PrintAreaHeight) / model.bbox.Size.z;
+                            ratio = (model.bbox.Size.z + 0.5 - PrintArea.PrintAreaHeight) / model.bbox.Size.z;
                         }
                     }
                     else
@@ -371,12 +371,12 @@ namespace SmartPrep.Library
                         if (model.bbox.Size.y + remainingSpace >= model.bbox.Size.z)
                         {
                             autoscaleDimension = "Y";
-                            ratio = (model.bbox.Size.y + (double)(remainingSpace) - ps.PrintAreaDepth) / model.bbox.Size.y;
+                            ratio = (model.bbox.Size.y + (double)(remainingSpace) - PrintArea.PrintAreaDepth) / model.bbox.Size.y;
                         }
                         else
                         {
                             autoscaleDimension = "Z";
-                            ratio = (model.bbox.Size.z + 0.5 - ps.PrintAreaHeight) / model.bbox.Size.z;
+                            ratio = (model.bbox.Size.z + 0.5 - PrintArea.PrintAreaHeight) / model.bbox.Size.z;
                         }
                     }
 
@@ -393,7 +393,7 @@ namespace SmartPrep.Library
                     // Selected before the zero move so the moved handler picks it up and refreshes
                     // its fields and state.
                     SetObjectSelected(model, true);
-                    model.Center(ps.PrintAreaWidth / 2,ps.PrintAreaDepth / 2);
+                    model.Center(PrintArea.PrintAreaWidth / 2,PrintArea.PrintAreaDepth / 2);
                     // A zero delta reruns objectMoved without shifting anything.
                     ThreeDControl.threeDControl.view.eventObjectMoved(0, 0);
                     // Rounded to two decimals for the message, so 0.75 shows as 75%.
@@ -432,14 +432,14 @@ namespace SmartPrep.Library
             foreach (var obj in ListObject)
             {
                 // Outside Bed
-                if (!Controls.ps.PointInside(obj.xMin, obj.yMin, obj.zMin, 6) ||
-                                !Controls.ps.PointInside(obj.xMax, obj.yMin, obj.zMin, 6) ||
-                                !Controls.ps.PointInside(obj.xMin, obj.yMax, obj.zMin, 6) ||
-                                !Controls.ps.PointInside(obj.xMax, obj.yMax, obj.zMin, 6) ||
-                                !Controls.ps.PointInside(obj.xMin, obj.yMin, obj.zMax, 6) ||
-                                !Controls.ps.PointInside(obj.xMax, obj.yMin, obj.zMax, 6) ||
-                                !Controls.ps.PointInside(obj.xMin, obj.yMax, obj.zMax, 6) ||
-                                !Controls.ps.PointInside(obj.xMax, obj.yMax, obj.zMax, 6)
+                if (!Controls.PrintArea.PointInside(obj.xMin, obj.yMin, obj.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMax, obj.yMin, obj.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMin, obj.yMax, obj.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMax, obj.yMax, obj.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMin, obj.yMin, obj.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMax, obj.yMin, obj.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMin, obj.yMax, obj.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMax, obj.yMax, obj.zMax, 6)
                     )
                 {
 
@@ -504,14 +504,14 @@ namespace SmartPrep.Library
             bool newlyOutside = false;
             foreach (var obj in ListObject)
             {
-                if (!Controls.ps.PointInside(obj.xMin, obj.yMin, obj.zMin, 6) ||
-                                !Controls.ps.PointInside(obj.xMax, obj.yMin, obj.zMin, 6) ||
-                                !Controls.ps.PointInside(obj.xMin, obj.yMax, obj.zMin, 6) ||
-                                !Controls.ps.PointInside(obj.xMax, obj.yMax, obj.zMin, 6) ||
-                                !Controls.ps.PointInside(obj.xMin, obj.yMin, obj.zMax, 6) ||
-                                !Controls.ps.PointInside(obj.xMax, obj.yMin, obj.zMax, 6) ||
-                                !Controls.ps.PointInside(obj.xMin, obj.yMax, obj.zMax, 6) ||
-                                !Controls.ps.PointInside(obj.xMax, obj.yMax, obj.zMax, 6)
+                if (!Controls.PrintArea.PointInside(obj.xMin, obj.yMin, obj.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMax, obj.yMin, obj.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMin, obj.yMax, obj.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMax, obj.yMax, obj.zMin, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMin, obj.yMin, obj.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMax, obj.yMin, obj.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMin, obj.yMax, obj.zMax, 6) ||
+                                !Controls.PrintArea.PointInside(obj.xMax, obj.yMax, obj.zMax, 6)
                     )
                 {
                     if (!obj.outside)

@@ -38,7 +38,7 @@ namespace SmartPrep.Library
         /// </summary>
         float Zoom
         {
-            get { return Math.Max(0.1f, Math.Min((Width - 20) / (ps.PrintAreaWidth + 20), (Height - 20) / ps.PrintAreaDepth)); }
+            get { return Math.Max(0.1f, Math.Min((Width - 20) / (PrintArea.PrintAreaWidth + 20), (Height - 20) / PrintArea.PrintAreaDepth)); }
         }
 
         RectangleF ToScreen(float xMin, float yMin, float xMax, float yMax)
@@ -91,9 +91,9 @@ namespace SmartPrep.Library
         {
             base.OnPaint(e);
             Graphics g = e.Graphics;
-            RectangleF bed = ToScreen(0, 0, ps.PrintAreaWidth, ps.PrintAreaDepth);
+            RectangleF bed = ToScreen(0, 0, PrintArea.PrintAreaWidth, PrintArea.PrintAreaDepth);
             g.FillRectangle(Brushes.DimGray, bed);
-            for (float line = 10; line < ps.PrintAreaWidth; line += 10)
+            for (float line = 10; line < PrintArea.PrintAreaWidth; line += 10)
             {
                 g.DrawLine(Pens.Gray, bed.Left + line * Zoom, bed.Top, bed.Left + line * Zoom, bed.Bottom);
                 g.DrawLine(Pens.Gray, bed.Left, bed.Bottom - line * Zoom, bed.Right, bed.Bottom - line * Zoom);

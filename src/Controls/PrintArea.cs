@@ -4,7 +4,7 @@ namespace SmartPrep.Controls
     /// The print volume of the chosen printer type: as wide, as deep and as high as its model
     /// number in millimetres.
     /// </summary>
-    public static class ps
+    public static class PrintArea
     {
         public static float PrintAreaWidth
         {
